@@ -1,0 +1,21 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// No behaviour; Start and Update are empty.
+/// </summary>
+public class ButtonClose : MonoBehaviour
+{
+
+	// Start is called before the first frame update
+	void Start()
+	{
+
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+
+	}
+}
