@@ -197,7 +197,7 @@ public class CanvasInterface : MonoBehaviour
                 else
                 {
                     goPanelWardrobe.GetComponentInChildren<PanelWardrobe>().Refresh();
-                    Engine.Main.SetGameAreaZoomPixelsPerUnit(Engine.Main.MAX_ZOOM_PIXELS_PER_UNIT, zoomToTarget:true, keepPositionShortTime:false);
+                    Engine.Main.SetGameAreaZoomPixelsPerUnit(Engine.Main.MAX_ZOOM_PIXELS_PER_UNIT, true, false);
                 }
             }
         });

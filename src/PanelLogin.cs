@@ -155,7 +155,7 @@ public class PanelLogin : PanelBase
     /// refused, and throws if no account is loaded.
     /// </summary>
     IEnumerator IEWaitingForLogin() { 
-        while(Engine.GetAccount().hasRole<EnumUserRole>(EnumUserRole.GUEST)) { //Wait till login success from message!
+        while(Engine.GetAccount().hasRole(EnumUserRole.GUEST)) { //Wait till login success from message!
             yield return new WaitForFixedUpdate();
         }
         goButtonLogin.SetActive(true);
