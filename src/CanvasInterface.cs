@@ -287,6 +287,7 @@ public class CanvasInterface : MonoBehaviour
 
     public void startJoysticksAnimation()
     {
+        StartCoroutine(IEAnimationJoysticks());
     }
 
     IEnumerator IEAnimationJoysticks()

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSAddPointsEvent
+{
+    public string ToTeamColor;
+    public int AddedPoints;
+}

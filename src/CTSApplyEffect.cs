@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSApplyEffect
+{
+    public string Username;
+    public CharacterEffect characterEffect;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSBuyAndPlaceCraftableItem
+{
+    public string Type;
+    public SPosition Position;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class CTSDecors_HarvestInteractiveDecor
+{
+    public string IDSID;
+}

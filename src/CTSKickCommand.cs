@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSKickCommand
+{
+    public string To;
+    public string Message;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSSendPlayerGotHit
+{
+    public int FromPetDbId;
+    public string Playername;
+}

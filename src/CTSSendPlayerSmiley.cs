@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSSendPlayerSmiley
+{
+    public string From;
+    public int IndexSmiley;
+}

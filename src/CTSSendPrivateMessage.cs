@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSSendPrivateMessage
+{
+    public string To;
+    public string Message;
+}

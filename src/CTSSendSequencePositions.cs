@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSSendSequencePositions
+{
+    public string Username;
+    public SequencePosition[] Sequence;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSSendSkinConfigUpdate
+{
+    public string Playername;
+    public SkSkinConfig SkinConfig;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSSetPlayerTeam
+{
+    public string To;
+    public string ColorTeam;
+}

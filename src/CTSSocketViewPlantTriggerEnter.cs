@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class CTSSocketViewPlantTriggerEnter
+{
+    public int ViewId;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSStartEvent
+{
+    public string Name;
+    public int DurationMinutes;
+}

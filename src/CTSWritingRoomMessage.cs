@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CTSWritingRoomMessage
+{
+    public bool IsMobile;
+    public bool IsWriting;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Camera2DFollowCustom : MonoBehaviour
+{
+    public Transform target;
+}

@@ -1,0 +1,6 @@
+public class DataItemQuestsProgress
+{
+    public string objectiveText;
+    public int objectiveCurrentCounter;
+    public int status;
+}

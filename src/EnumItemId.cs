@@ -1,0 +1,4 @@
+public enum EnumItemId
+{
+    SEED_ECALUPTOS
+}

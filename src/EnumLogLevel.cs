@@ -1,0 +1,6 @@
+public enum EnumLogLevel
+{
+    MAIN_FUNCTION,
+    DATA_RECEIVED,
+    DATA_SENT
+}

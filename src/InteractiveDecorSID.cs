@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InteractiveDecorSID : MonoBehaviour
+{
+    public static InteractiveDecorSID Find(string idsid)
+    {
+        return null;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class InteractivePublicChest : MonoBehaviour
+{
+    public void SetAvailability(bool available)
+    {
+    }
+}

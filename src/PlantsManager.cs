@@ -1,0 +1,6 @@
+public static class PlantsManager
+{
+    public static void SetInteractiveDecorsInRoom(STCSendInfoRoom_InteractiveDecors[] interactiveDecors)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCAddXP
+{
+    public int XPTotal;
+    public int XPAdded;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCApplyEffect
+{
+    public string To;
+    public CharacterEffect characterEffect;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCChangeAtmosphere
+{
+    public string From;
+    public EnumAtmosphere AtmosphereMode;
+}

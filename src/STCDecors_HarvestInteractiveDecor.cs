@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class STCDecors_HarvestInteractiveDecor
+{
+    public string IDSID;
+    public string Playername;
+    public SkChestGain[] Rewards;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCEndEvent
+{
+    public string From;
+    public string Name;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCKickCommand
+{
+    public string From;
+    public string Message;
+}

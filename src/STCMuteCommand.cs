@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCMuteCommand
+{
+    public string From;
+    public int TimeSeconds;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCOpenChest
+{
+    public string Username;
+    public SkChestGain[] Gains;
+}

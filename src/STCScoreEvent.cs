@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCScoreEvent
+{
+    public string Name;
+    public string DataScore;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCSendGlobalMessage
+{
+    public string From;
+    public string Message;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCSendPlayerGotHit
+{
+    public string HittenPlayername;
+    public float HPDamage;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCSendPlayerSmiley
+{
+    public string From;
+    public int IndexSmiley;
+}

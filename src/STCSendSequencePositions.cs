@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCSendSequencePositions
+{
+    public string Username;
+    public SequencePosition[] Sequence;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCSendSkinConfigUpdate
+{
+    public string Playername;
+    public SkSkinConfig SkinConfig;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCSendStaffMessage
+{
+    public string From;
+    public string Message;
+}

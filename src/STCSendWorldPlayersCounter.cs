@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCSendWorldPlayersCounter
+{
+    public int GameTotalPlayers;
+    public SkMapPlayersCounter[] MapPlayersCounter;
+}

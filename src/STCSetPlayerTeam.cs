@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class STCSetPlayerTeam
+{
+    public string From;
+    public string To;
+    public string ColorTeam;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCSetPosture
+{
+    public string Playername;
+    public string PostureId;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class STCSocketViewPlantGeneratingPetTriggerEnter
+{
+    public STCSendInfoRoom_WildPets Pet;
+}

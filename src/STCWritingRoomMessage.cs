@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class STCWritingRoomMessage
+{
+    public string From;
+    public bool IsWriting;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class SkMapPlayersCounter
+{
+    public string MapName;
+    public int counter;
+}

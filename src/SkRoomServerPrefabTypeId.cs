@@ -1,0 +1,4 @@
+public enum SkRoomServerPrefabTypeId
+{
+    GIFT_FROM_SKY = 0
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SocketView : MonoBehaviour
+{
+    public static GameObject FindGameObjectById(int id)
+    {
+        return null;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TooltipSourceHandler : MonoBehaviour
+{
+    public string text;
+    public KeyCode keyCodeShortcut;
+}

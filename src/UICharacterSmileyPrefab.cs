@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UICharacterSmileyPrefab : MonoBehaviour
+{
+    public void Setup(CharacterContainer characterContainer, int indexSmiley)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UIItemPanelQuests : MonoBehaviour
+{
+    public void Setup(DataItemQuestsProgress dataItemQuestsProgress)
+    {
+    }
+}
