@@ -84,17 +84,27 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         bool m_Done;
+        Action<AsyncOperation> m_Completed;
 
         public bool isDone => m_Done;
         public float progress => m_Done ? 1f : 0f;
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
+
+        /// <summary>Called once done (at once when added after that).</summary>
+        public event Action<AsyncOperation> completed
+        {
+            add
+            {
+                if (m_Done) value(this); else m_Completed += value;
+            }
+            remove { m_Completed -= value; }
+        }
 
         internal void Complete()
         {
             m_Done = true;
-            completed?.Invoke(this);
+            m_Completed?.Invoke(this);
         }
     }
 }

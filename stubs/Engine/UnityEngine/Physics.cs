@@ -269,6 +269,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             const float skin = 1e-4f;
+            var solid = Runtime.colliders.Where(c => !c.isTrigger && c.Live).Select(c => (c, rb: c.attachedRigidbody)).ToList();
             foreach (Rigidbody2D rb in Runtime.bodies.ToArray())
             {
                 if (!rb.Live || rb.bodyType == RigidbodyType2D.Static)
@@ -285,7 +286,7 @@ namespace UnityEngine
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
                 Vector2 d = v * dt;
-                var own = Runtime.colliders.Where(c => !c.isTrigger && c.Live && c.attachedRigidbody == rb).ToList();
+                var own = solid.Where(p => p.rb == rb).Select(p => p.c).ToList();
                 if (rb.bodyType == RigidbodyType2D.Kinematic || own.Count == 0)
                 {
                     rb.velocity = v;
@@ -300,8 +301,8 @@ namespace UnityEngine
                     max = new Vector2(Math.Max(max.x, cc.x + hh.x), Math.Max(max.y, cc.y + hh.y));
                 }
                 Vector2 half = (max - min) / 2, start = (max + min) / 2, box = start;
-                var solids = Runtime.colliders.Where(c => !c.isTrigger && c.Live && c.attachedRigidbody != rb && Collides(rb.gameObject, c.gameObject))
-                    .Select(c => c.Box()).Where(s => !BoxOverlap(start, half, s.center, s.half, -skin)).ToList();
+                var solids = solid.Where(p => p.rb != rb && Collides(rb.gameObject, p.c.gameObject))
+                    .Select(p => p.c.Box()).Where(s => !BoxOverlap(start, half, s.center, s.half, -skin)).ToList();
                 box.x += d.x;
                 foreach (var s in solids)
                 {
@@ -328,22 +329,17 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            var live = Runtime.colliders.Where(c => c.Live).ToList();
+            var live = Runtime.colliders.Where(c => c.Live).Select(c => (c, rb: c.attachedRigidbody)).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            foreach (Collider2D a in live.Where(c => c.isTrigger))
+            foreach (var (a, ra) in live.Where(p => p.c.isTrigger))
             {
-                foreach (Collider2D b in live)
+                foreach (var (b, rb) in live)
                 {
-                    if (b == a || (b.isTrigger && b.GetInstanceID() < a.GetInstanceID()))
+                    if (b == a || (b.isTrigger && b.GetInstanceID() < a.GetInstanceID()) || !Overlap(a, b, -1e-4f))
                     {
                         continue;
                     }
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || (ra != null && ra == rb) || !Collides(a.gameObject, b.gameObject))
-                    {
-                        continue;
-                    }
-                    if (Overlap(a, b, -1e-4f))
+                    if ((ra != null || rb != null) && (ra == null || ra != rb) && Collides(a.gameObject, b.gameObject))
                     {
                         now.Add((a, b));
                     }

@@ -468,7 +468,7 @@ namespace UnityEngine
                     return;
                 }
                 object w = co.routine.Current;
-                if (w is IEnumerator nested)
+                if (w is IEnumerator nested && !(w is CustomYieldInstruction))
                 {
                     w = StartCoroutine(co.owner, nested);
                 }
