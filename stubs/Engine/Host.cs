@@ -110,7 +110,6 @@ namespace UnityEngine
             Cursor.Reset();
             Screen.Reset();
             Physics2D.Reset();
-            SceneManager.Reset();
             ResetUI();
             ClockSpeed = 1f;
             QuitRequested = false;
@@ -118,7 +117,6 @@ namespace UnityEngine
             TouchKeyboard = null;
             Application.targetFrameRate = -1;
             AudioListener.volume = 1f;
-            AudioListener.pause = false;
             lock (LogLines)
             {
                 LogLines.Clear();
@@ -131,9 +129,6 @@ namespace UnityEngine
 
         /// <summary>Adds to the "Mouse ScrollWheel" axis of the next frame.</summary>
         public static void SetScroll(float delta) => Input.AddScroll(delta);
-
-        /// <summary>Characters typed, for Input.inputString of the next frame.</summary>
-        public static void TypeString(string text) => Input.AddString(text);
 
         public static void SetScreen(int width, int height) => Screen.SetResolution(width, height, Screen.fullScreenMode);
 

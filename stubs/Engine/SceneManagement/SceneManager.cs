@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: scenes. The host registers each scene's builder (build order = order of
 // registration); loads and unloads take effect at the start of the next frame.
 using System.Linq;
-using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -16,35 +15,21 @@ namespace UnityEngine.SceneManagement
         public string name => m_Data?.name;
         public int buildIndex => m_Data?.buildIndex ?? -1;
         public bool isLoaded => m_Data != null && m_Data.isLoaded;
-        public int handle => m_Data?.handle ?? 0;
-        public string path => m_Data?.name;
         public bool IsValid() => m_Data != null;
-        public int rootCount => GetRootGameObjects().Length;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            SceneData d = m_Data;
-            return Runtime.objects.Where(g => !g.m_Destroyed && g.m_Scene == d && d != null && g.transform.parent == null).ToArray();
-        }
 
         public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
         public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
         public override bool Equals(object o) => o is Scene s && s == this;
-        public override int GetHashCode() => handle;
+        public override int GetHashCode() => m_Data?.handle ?? 0;
     }
 
     public static class SceneManager
     {
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-
         public static int sceneCount => Runtime.loaded.Count;
-        public static int sceneCountInBuildSettings => Runtime.registered.Count;
 
         public static Scene GetActiveScene() => new Scene(Runtime.ActiveSceneOrDefault());
         public static Scene GetSceneAt(int index) => new Scene(Runtime.loaded[index]);
         public static Scene GetSceneByName(string name) => new Scene(Runtime.loaded.FirstOrDefault(s => s.name == name));
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(Runtime.loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
 
         public static bool SetActiveScene(Scene scene)
         {
@@ -59,9 +44,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
         public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex, mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -85,7 +67,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
 
         /// <summary>Unloads a loaded scene next frame; like Unity, refuses an invalid scene or the last loaded one (null).</summary>
         public static AsyncOperation UnloadSceneAsync(Scene scene)
@@ -103,12 +84,5 @@ namespace UnityEngine.SceneManagement
             return Runtime.QueueUnload(scene.m_Data);
         }
 
-        internal static void RaiseLoaded(Scene scene, LoadSceneMode mode) => sceneLoaded?.Invoke(scene, mode);
-        internal static void RaiseUnloaded(Scene scene) => sceneUnloaded?.Invoke(scene);
-        internal static void Reset()
-        {
-            sceneLoaded = null;
-            sceneUnloaded = null;
-        }
     }
 }

@@ -75,6 +75,10 @@ namespace UnityEngine
                 if (!c.m_Destroyed)
                 {
                     Component d = Runtime.CreateComponent(go, c.GetType());
+                    if (c is Behaviour b)
+                    {
+                        ((Behaviour)d).m_Enabled = b.m_Enabled;
+                    }
                     map[c] = d;
                     pairs.Add((c, d));
                 }

@@ -73,38 +73,17 @@ namespace UnityEngine
         public override bool keepWaiting => !m_Predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     /// <summary>A scene load/unload or web request; isDone turns true between frames once the work is done.</summary>
     public class AsyncOperation : YieldInstruction
     {
         bool m_Done;
-        Action<AsyncOperation> m_Completed;
 
         public bool isDone => m_Done;
         public float progress => m_Done ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        /// <summary>Called once done (at once when added after that).</summary>
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_Done) value(this); else m_Completed += value;
-            }
-            remove { m_Completed -= value; }
-        }
 
         internal void Complete()
         {
             m_Done = true;
-            m_Completed?.Invoke(this);
         }
     }
 }

@@ -7,8 +7,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
@@ -89,7 +87,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_Destroyed);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => m_Components.Where(c => c is T && !c.m_Destroyed).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray();
 
@@ -101,8 +98,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Walk(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 
         public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
-        public T GetComponentInParent<T>(bool includeInactive) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
 
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {
@@ -134,21 +129,7 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        /// <summary>Calls methodName on every MonoBehaviour of this object (most-derived declaration).</summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
-            {
-                Runtime.Send(mb, methodName, value);
-            }
-        }
-
         public static GameObject Find(string name) => Runtime.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Runtime.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.m_Tag == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Runtime.LiveObjects().Where(g => g.activeInHierarchy && g.m_Tag == tag).ToArray();
     }

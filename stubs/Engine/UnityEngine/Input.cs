@@ -28,17 +28,8 @@ namespace UnityEngine
         static HashSet<KeyCode> pressedSince = new HashSet<KeyCode>(), releasedSince = new HashSet<KeyCode>();
         static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static float pendingScroll, scroll;
-        static string pendingString = "", frameString = "";
 
         public static Vector3 mousePosition { get; internal set; }
-        public static Vector2 mouseScrollDelta => new Vector2(0, scroll);
-        public static string inputString => frameString;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
-        public static bool mousePresent => true;
-        public static bool touchSupported => false;
-        public static int touchCount => 0;
-        public static bool multiTouchEnabled { get; set; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
@@ -49,7 +40,6 @@ namespace UnityEngine
 
         /// <summary>"Mouse ScrollWheel" is the scroll the host gave since the last frame; other axes are 0.</summary>
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? scroll : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         internal static void Set(KeyCode key, bool isHeld)
         {
@@ -64,7 +54,6 @@ namespace UnityEngine
         }
 
         internal static void AddScroll(float delta) => pendingScroll += delta;
-        internal static void AddString(string s) => pendingString += s;
 
         /// <summary>Changes the host made since the last frame become this frame's downs and ups.</summary>
         internal static void BeginFrame()
@@ -75,8 +64,6 @@ namespace UnityEngine
             releasedSince = new HashSet<KeyCode>();
             scroll = pendingScroll;
             pendingScroll = 0;
-            frameString = pendingString;
-            pendingString = "";
         }
 
         internal static void Reset()
@@ -87,20 +74,16 @@ namespace UnityEngine
             down.Clear();
             up.Clear();
             pendingScroll = scroll = 0;
-            pendingString = frameString = "";
             mousePosition = Vector3.zero;
         }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
 
     public class Cursor
     {
         public static Texture2D texture { get; private set; }
         public static Vector2 hotspot { get; private set; }
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
@@ -112,8 +95,6 @@ namespace UnityEngine
         {
             texture = null;
             hotspot = Vector2.zero;
-            visible = true;
-            lockState = CursorLockMode.None;
         }
     }
 }

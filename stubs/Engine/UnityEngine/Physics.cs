@@ -7,28 +7,20 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-    public enum CapsuleDirection2D { Vertical, Horizontal }
 
     [Serializable]
     public struct LayerMask
     {
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         int m_Mask;
 
         public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-        public static int NameToLayer(string layerName) => Array.IndexOf(builtIn, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < builtIn.Length ? builtIn[layer] : "";
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
     }
 
     public class PhysicsMaterial2D : Object
     {
         public float bounciness;
-        public float friction = 0.4f;
     }
 
     public sealed class Rigidbody2D : Component
@@ -40,37 +32,18 @@ namespace UnityEngine
         public bool simulated { get; set; } = true;
         public Vector2 velocity { get; set; }
         public Vector2 linearVelocity { get => velocity; set => velocity = value; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool freezeRotation { get; set; }
-        public RigidbodyConstraints2D constraints { get; set; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            if (mode == ForceMode2D.Force)
-            {
-                m_Force += force;
-            }
-            else
-            {
-                velocity += force / mass;
-            }
-        }
-
-        public void MovePosition(Vector2 position) => this.position = position;
+        /// <summary>Applied over the next fixed step.</summary>
+        public void AddForce(Vector2 force) => m_Force += force;
         internal bool Live => !m_Destroyed && simulated && gameObject.activeInHierarchy;
     }
 
     public abstract class Collider2D : Behaviour
     {
         float m_Bounciness;
-        float m_Friction;
 
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
@@ -78,7 +51,6 @@ namespace UnityEngine
 
         /// <summary>The material's bounciness when it has one, else the value set here.</summary>
         public float bounciness { get => sharedMaterial != null ? sharedMaterial.bounciness : m_Bounciness; set => m_Bounciness = value; }
-        public float friction { get => sharedMaterial != null ? sharedMaterial.friction : m_Friction; set => m_Friction = value; }
 
         public Rigidbody2D attachedRigidbody
         {
@@ -92,8 +64,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public Bounds bounds { get { var (c, h) = Box(); return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(h.x * 2, h.y * 2, 0)); } }
 
         internal Vector2 Center => (Vector2)transform.position + Vector2Scale(offset, transform.lossyScale);
         static Vector2 Vector2Scale(Vector2 a, Vector3 s) => new Vector2(a.x * s.x, a.y * s.y);
@@ -112,7 +82,6 @@ namespace UnityEngine
         }
 
         public bool IsTouching(Collider2D collider) => collider != null && Live && collider.Live && Physics2D.Overlap(this, collider, 0.01f);
-        public bool OverlapPoint(Vector2 point) => Physics2D.DistanceTo(this, point) <= 0f;
     }
 
     public class BoxCollider2D : Collider2D
@@ -124,7 +93,6 @@ namespace UnityEngine
     public class CapsuleCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = new Vector2(0.5f, 1f);
-        public CapsuleDirection2D direction { get; set; }
         internal override Vector2 HalfSize { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
     }
 
@@ -138,42 +106,28 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-        public static bool queriesHitTriggers { get; set; } = true;
         static bool[,] ignored = new bool[32, 32];
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         static GameObject hovered, pressed;
 
-        public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { ignored[layer1, layer2] = ignore; ignored[layer2, layer1] = ignore; }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignore; ignored[layer2, layer1] = ignore; }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
         static IEnumerable<Collider2D> Query(int layerMask) =>
-            Runtime.colliders.ToArray().Where(c => c.Live && (queriesHitTriggers || !c.isTrigger) && (layerMask & (1 << c.gameObject.layer)) != 0);
+            Runtime.colliders.ToArray().Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0);
 
-        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, DefaultRaycastLayers);
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) => Query(layerMask).Where(c => DistanceTo(c, point) <= radius).ToArray();
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask) => Query(layerMask).FirstOrDefault(c => DistanceTo(c, point) <= 0f);
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
 
         /// <summary>The nearest collider along the ray (a collider holding the origin is hit at distance 0).</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -186,7 +140,7 @@ namespace UnityEngine
                 if (RayHit(c, origin, dir, out float t, out Vector2 normal) && t <= distance && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, point = origin + dir * t, normal = normal, distance = t, fraction = float.IsInfinity(distance) ? 0 : t / distance };
+                    best = new RaycastHit2D { collider = c, normal = normal, distance = t };
                 }
             }
             return best;
@@ -280,11 +234,8 @@ namespace UnityEngine
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                 {
                     v += (gravity * rb.gravityScale + rb.m_Force / rb.mass) * dt;
-                    v *= 1f / (1f + rb.drag * dt);
                 }
                 rb.m_Force = Vector2.zero;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
                 Vector2 d = v * dt;
                 var own = solid.Where(p => p.rb == rb).Select(p => p.c).ToList();
                 if (rb.bodyType == RigidbodyType2D.Kinematic || own.Count == 0)
@@ -428,7 +379,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             gravity = new Vector2(0, -9.81f);
-            queriesHitTriggers = true;
             ignored = new bool[32, 32];
             contacts = new HashSet<(Collider2D, Collider2D)>();
             hovered = pressed = null;
@@ -442,26 +392,16 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collider collider => null;
-        public GameObject gameObject => null;
     }
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider => null;
-        public Transform transform => null;
     }
 
     /// <summary>3D physics: there are no 3D colliders, so rays find nothing.</summary>
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the player loop. Object registry, lifecycle messages (found by
-// reflection, most-derived declaration first), coroutines, Invoke, destroys, scenes and the clock.
+// reflection, most-derived declaration first), coroutines, destroys, scenes and the clock.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -28,7 +28,6 @@ namespace UnityEngine
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour mb, string method, float due, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(Object obj, float due)> destroyQueue = new List<(Object, float)>();
         static readonly ConcurrentQueue<Action> posts = new ConcurrentQueue<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
@@ -377,7 +376,6 @@ namespace UnityEngine
                         Disable(mb);
                         if (mb.m_Awoken) Send(mb, "OnDestroy");
                         StopCoroutines(mb);
-                        CancelInvoke(mb, null);
                     }
                     c.m_GameObject.m_Components.Remove(c);
                     c.m_Destroyed = true;
@@ -405,7 +403,6 @@ namespace UnityEngine
                         Disable(mb);
                         if (mb.m_Awoken && !mb.m_Destroyed) Send(mb, "OnDestroy");
                         StopCoroutines(mb);
-                        CancelInvoke(mb, null);
                     }
                 }
             }
@@ -446,7 +443,7 @@ namespace UnityEngine
             }
         }
 
-        // ---- coroutines and Invoke ----------------------------------------------------------------
+        // ---- coroutines ----------------------------------------------------------------
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -520,44 +517,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour mb, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if (co.owner == mb && co.routine == routine) co.done = true;
-            }
-        }
-
         internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (Coroutine co in coroutines)
             {
                 if (ReferenceEquals(co.owner, mb)) co.done = true;
-            }
-        }
-
-        internal static void AddInvoke(MonoBehaviour mb, string method, float t, float repeat) => invokes.Add((mb, method, time + t, repeat));
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => ReferenceEquals(i.mb, mb) && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => ReferenceEquals(i.mb, mb) && i.method == method);
-
-        static void RunInvokes()
-        {
-            foreach (var inv in invokes.ToArray())
-            {
-                if (inv.due > time + 1e-6f)
-                {
-                    continue;
-                }
-                invokes.Remove(inv);
-                if (inv.mb.m_Destroyed)
-                {
-                    continue;
-                }
-                if (inv.repeat >= 0)
-                {
-                    invokes.Add((inv.mb, inv.method, inv.due + Math.Max(inv.repeat, 0.0001f), inv.repeat));
-                }
-                Send(inv.mb, inv.method);
             }
         }
 
@@ -638,7 +602,6 @@ namespace UnityEngine
                 }
             }
             op.Complete();
-            SceneManager.RaiseLoaded(new Scene(sd), mode);
         }
 
         static void UnloadNow(SceneData sd)
@@ -660,7 +623,6 @@ namespace UnityEngine
             {
                 active = loaded.FirstOrDefault();
             }
-            SceneManager.RaiseUnloaded(new Scene(sd));
         }
 
         // ---- the frame ------------------------------------------------------------------------------
@@ -672,7 +634,7 @@ namespace UnityEngine
             lastReal = now;
             hostClock += advance;
             frameCount++;
-            unscaledDeltaTime = (float)Math.Min(advance, Time.maximumDeltaTime);
+            unscaledDeltaTime = (float)Math.Min(advance, 1.0 / 3.0);
             deltaTime = unscaledDeltaTime * Time.timeScale;
             unscaledTime += unscaledDeltaTime;
             time += deltaTime;
@@ -708,7 +670,6 @@ namespace UnityEngine
 
             Physics2D.MouseEvents();
             RunCoroutines(Ready, true);
-            RunInvokes();
             RunPendingStarts();
             Dispatch("Update");
             Dispatch("LateUpdate");
@@ -745,7 +706,6 @@ namespace UnityEngine
             bodies.Clear();
             pendingStart.Clear();
             coroutines.Clear();
-            invokes.Clear();
             destroyQueue.Clear();
             while (posts.TryDequeue(out _)) { }
             registered.Clear();
@@ -777,9 +737,7 @@ namespace UnityEngine
         public static float unscaledTime => Runtime.unscaledTime;
         public static float unscaledDeltaTime => Runtime.unscaledDeltaTime;
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static int frameCount => Runtime.frameCount;
         public static float realtimeSinceStartup => (float)Runtime.RealClock();
-        public static float timeSinceLevelLoad => Runtime.time;
     }
 }

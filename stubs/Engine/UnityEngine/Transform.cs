@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
 
         public Vector3 position
         {
@@ -25,14 +24,8 @@ namespace UnityEngine
 
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
-        public Quaternion rotation
-        {
-            get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
-            set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
-        }
-
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
+        /// <summary>Stored only (local and world are the same here).</summary>
+        public Quaternion rotation { get => m_LocalRotation; set => m_LocalRotation = value; }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root => m_Parent == null ? this : m_Parent.root;
@@ -50,7 +43,6 @@ namespace UnityEngine
             }
             Vector3 pos = position;
             Vector3 scale = lossyScale;
-            Quaternion rot = rotation;
             bool was = gameObject.activeInHierarchy;
             m_Parent?.m_Children.Remove(this);
             m_Parent = p;
@@ -62,7 +54,6 @@ namespace UnityEngine
             if (worldPositionStays)
             {
                 position = pos;
-                rotation = rot;
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 m_LocalScale = new Vector3(ps.x != 0 ? scale.x / ps.x : scale.x, ps.y != 0 ? scale.y / ps.y : scale.y, ps.z != 0 ? scale.z / ps.z : scale.z);
             }
@@ -105,31 +96,7 @@ namespace UnityEngine
             return cur;
         }
 
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null)
-            {
-                return;
-            }
-            m_Parent.m_Children.Remove(this);
-            m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
-        }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray())
-            {
-                c.SetParent(null, true);
-            }
-        }
-
         public void Translate(Vector3 translation) => position += translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
@@ -141,8 +108,6 @@ namespace UnityEngine
             if (this is RectTransform r && src is RectTransform s)
             {
                 r.sizeDelta = s.sizeDelta;
-                r.anchorMin = s.anchorMin;
-                r.anchorMax = s.anchorMax;
                 r.pivot = s.pivot;
             }
         }
@@ -170,11 +135,7 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         /// <summary>localPosition's x and y (anchors are not laid out in this stand-in).</summary>
@@ -191,28 +152,5 @@ namespace UnityEngine
             set => sizeDelta = value.size;
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal)
-            {
-                sizeDelta.x = size;
-            }
-            else
-            {
-                sizeDelta.y = size;
-            }
-        }
-
-        /// <summary>Corners in world space: bottom-left, top-left, top-right, bottom-right.</summary>
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            Vector3 s = lossyScale;
-            Vector3 p = position;
-            fourCornersArray[0] = p + new Vector3(r.xMin * s.x, r.yMin * s.y, 0);
-            fourCornersArray[1] = p + new Vector3(r.xMin * s.x, r.yMax * s.y, 0);
-            fourCornersArray[2] = p + new Vector3(r.xMax * s.x, r.yMax * s.y, 0);
-            fourCornersArray[3] = p + new Vector3(r.xMax * s.x, r.yMin * s.y, 0);
-        }
     }
 }
