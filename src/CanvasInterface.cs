@@ -266,7 +266,7 @@ public class CanvasInterface : MonoBehaviour
 
         if (goButtonRechargeEnergyTechtron)
         {
-            goButtonRechargeEnergyTechtron.GetComponentInChildren<Button>().onClick.AddListener(() =>
+            goButtonRechargeEnergyTechtron.GetComponentInChildren<Button>(true).onClick.AddListener(() =>
             {
                 Engine.Main.BuyRechargeEnergyByTechtron();
             });

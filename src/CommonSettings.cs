@@ -65,8 +65,7 @@ public static class CommonSettings
     public static List<GdbCharacterInventoryItem> GetNPCMerchantItemsForSale(string npcName)
     {
         List<GdbCharacterInventoryItem> items = new List<GdbCharacterInventoryItem>();
-        // PanelMerchant passes the NPC's GameObject name, "character__Marchand__<order in layer>".
-        if (npcName == "Marchand" || npcName?.StartsWith("character__Marchand__") == true)
+        if (npcName == "Marchand")
         {
             foreach (EnumRessourcesSpriteId spriteId in MERCHANT_ITEMS_FOR_SALE)
             {

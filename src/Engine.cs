@@ -1430,7 +1430,7 @@ public class Engine : MonoBehaviour
     {
         if (UtilsUnity.IsMyCharacterNearByChest(transform.position, distanceMax) && condition)
         {
-            var buttonShowed = UIMapElementActionButton.FindOrCreate(goTarget);
+            var buttonShowed = UIMapElementActionButton.FindOrCreate(goTarget, true);
             buttonShowed.SetActionAndShow(funcAction, transform, RessourcesManager_SPRITE_);
 
             // E triggers the action only while no text field is selected.

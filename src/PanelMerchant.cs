@@ -77,7 +77,7 @@ public class PanelMerchant : PanelBase
 
     public string GetCurrentNPCTargetName() {
         // Null when no target is set or it has no CharacterContainer.
-        return this.goTarget?.GetComponent<CharacterContainer>()?.name;
+        return this.goTarget?.GetComponent<CharacterContainer>()?.GetUsername();
     }
 
     /// <summary>

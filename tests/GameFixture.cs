@@ -19,7 +19,6 @@ public static class GameFixture
     public static void Start(bool withServer = true, Action<GameServer.WorldData> world = null)
     {
         Host.Reset();
-        Host.ClockSpeed = 1;
         Terminal.Reset();
         GameServer.Stop();
         typeof(Translate).GetField("stringsNotTranslated", BindingFlags.NonPublic | BindingFlags.Static)
@@ -58,10 +57,11 @@ public static class GameFixture
         Assert.True(RunUntil(cond, realSeconds), "Timed out: " + what + "\n" + string.Join("\n", Host.LogLines.TakeLast(30)));
     }
 
-    /// <summary>Runs the frames of that much game time.</summary>
+    /// <summary>Runs the frames of that much game time (Host.ClockSpeed makes it pass faster).</summary>
     public static void Run(float gameSeconds)
     {
-        Host.RunFor(gameSeconds);
+        float end = Time.unscaledTime + gameSeconds;
+        RunUntil(() => Time.unscaledTime >= end, float.MaxValue);
     }
 
     /// <summary>The chat log as the terminal shows it.</summary>

@@ -65,6 +65,9 @@ public class StartTests
         Assert.Equal(name, Text(ci.goTextUsername));
         Assert.Equal("Map [0, 0]", Text(ci.goTextNameMap));
         Assert.Equal("Level " + Engine.GetAccount().Level, Text(ci.goTextExperienceLevel));
+        Assert.Equal(Engine.GetAccount().XP + " Exp.", Text(ci.goTextExperience));
+        Assert.Equal("10", ci.panelTop.goTechtronAmount.GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(0, CharacterContainer.Mine.transform.position.x, 1);
         Assert.True(Shown(ci.panelButtonsGuest));
         Assert.True(ci.goButtonOpenLogin.activeSelf);
     }
@@ -82,6 +85,22 @@ public class StartTests
         Until(() => Engine.GetMyPlayername() == "bob_" + Engine.Main.GetSocketUID(), "the new name");
         Assert.False(Shown(intro));
         Until(() => CharacterContainer.Find("bob_" + Engine.Main.GetSocketUID()), "the character with the new name");
+    }
+
+    [Fact]
+    public void J4_TheGuestButtonClosesTheLoginAndBlinksTheJoysticks()
+    {
+        StartAsGuest();
+        var ci = CanvasInterface.Instance;
+        Host.Click(ci.panelButtonsGuest.goButtonLogin);
+        Assert.True(Shown(ci.panelLogin));
+        Host.Click(ci.panelLogin.goButtonRegister);
+        Assert.True(Logged("OpenURL http://localhost:17080/register"));
+
+        Host.Click(ci.panelLogin.goButtonGuest);
+        Assert.False(Shown(ci.panelLogin));
+        var handle = ci.variableJoystick.transform.GetChild(0).gameObject;
+        Until(() => !handle.activeSelf, "the joystick's handle blinks", 2);
     }
 
     [Fact]
