@@ -10,6 +10,9 @@ public static class GameScenes
     public static void Register()
     {
         Prefabs.BuildAll();
+        // The layer collision matrix of the project's physics settings.
+        Physics2D.IgnoreLayerCollision(Prefabs.LayerPassThrough, Prefabs.LayerPlatform);
+        Physics2D.IgnoreLayerCollision(Prefabs.LayerGift, Prefabs.LayerCharacter);
         Host.RegisterScene("#Main", MainScene.Build);
         Host.RegisterScene("#InterfaceComputer", InterfaceScene.Build);
         Host.RegisterScene("#AtmosphereMapLayer", BuildAtmosphere);
@@ -29,7 +32,7 @@ public static class GameScenes
         var box = Make.Go("AtmosphereBox", null, typeof(AtmosphereBox));
         foreach (EnumAtmosphere mode in Enum.GetValues(typeof(EnumAtmosphere)))
         {
-            Make.Go(mode.ToString(), box, typeof(SpriteRenderer));
+            Make.Go(mode.ToString(), box, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = Art.Sprite("atmosphere_" + mode);
         }
     }
 

@@ -52,6 +52,9 @@ public static class InterfaceScene
 
         // Menu buttons
         ci.goButtonOpenWardrobe = Make.Btn("ButtonOpenWardrobe", root, typeof(CursorHover));
+        var wardrobeTooltip = ci.goButtonOpenWardrobe.AddComponent<TooltipSourceHandler>();
+        wardrobeTooltip.text = "Wardrobe";
+        wardrobeTooltip.keyCodeShortcut = KeyCode.C;
         ci.goButtonOpenWorldMap = Make.Btn("ButtonOpenWorldMap", root, typeof(CursorHover));
         ci.goButtonOpenLogin = Make.Btn("ButtonOpenLogin", root, typeof(CursorHover));
         ci.goButtonOpenQuests = Make.Btn("ButtonOpenQuests", root, typeof(CursorHover));
@@ -174,6 +177,7 @@ public static class InterfaceScene
         smileys.goGridLayout = Make.Grid("GridLayout", smileys.gameObject);
         var rpc = Make.Panel<PanelRPCMessage>("PanelRPCMessage", root);
         rpc.goTextRPC = Make.Tmp("TextRPC", rpc.gameObject);
+        rpc.goTextRPC.AddComponent<UITextRPCLinkClick>();
         var sentenceAlert = Make.Panel<PanelGameSentenceAlert>("PanelGameSentenceAlert", root, false);
         sentenceAlert.goText = Make.Tmp("Text", sentenceAlert.gameObject);
         var tooltip = Make.Panel<PanelTooltip>("PanelTooltip", root, false);

@@ -1,6 +1,7 @@
 // The map scenes Map_x_y: MapManager with the tile, the background (tagged for the camera's
-// parallax), the floor, walls where no neighbour map is, and the gift spawn points. Engine spawns the
-// characters and NPCs; later steps add the room objects of their jobs here.
+// parallax), the floor, walls at the map's limits where no neighbour map is, a drop-through
+// platform, and the gift spawn points. Engine spawns the characters and NPCs; later steps add the
+// room objects of their jobs here.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -37,10 +38,54 @@ public static class MapScenes
         {
             Solid("WallRight", Prefabs.LayerTerrain, new Vector2(halfWidth + 0.5f, 0), new Vector2(1, halfHeight * 2));
         }
+        // A platform the character jumps through from below, stands on and drops through (Down).
+        Solid("Platform", Prefabs.LayerPlatform, new Vector2(-7.5f, 2.25f), new Vector2(3, 0.5f));
+
+        if (tile == "Map_0_0")
+        {
+            // Water (it washes the effects off) and a paint bucket (it colours), both lying on the
+            // floor where the character's ground check reaches them.
+            var water = Solid("Water", Prefabs.LayerGround, new Vector2(7.5f, 0.6f), new Vector2(1.5f, 0.4f));
+            water.tag = "Water";
+            water.GetComponent<BoxCollider2D>().isTrigger = true;
+            var bucket = Make.Go("Bucket", null, new Vector3(-7, 0.6f), typeof(BucketPrefab));
+            bucket.GetComponent<BucketPrefab>().color = new Color(0.2f, 0.4f, 1f);
+            var paint = Make.Go("Paint", bucket, typeof(SpriteRenderer), typeof(BoxCollider2D));
+            paint.tag = "PaintBucket";
+            paint.layer = Prefabs.LayerGround;
+            paint.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.4f);
+            paint.GetComponent<BoxCollider2D>().isTrigger = true;
+        }
+        if (tile == "Map_-2_0")
+        {
+            // The jail, on the floor at the left, away from the release point (x 7.1) of FreeSomeone.
+            var jail = Solid("Jail", Prefabs.LayerGround, new Vector2(-7, 0.75f), new Vector2(4, 0.5f));
+            jail.tag = "Jail";
+            jail.GetComponent<BoxCollider2D>().isTrigger = true;
+        }
 
         for (int i = 0; i < 3; i++)
         {
             Make.Go("ItemSpawnPoint", null, new Vector3(-halfWidth / 2 + i * halfWidth / 2, 1)).tag = "ItemSpawnPoint";
+        }
+
+        if (tile == "Map_0_0")
+        {
+            // The public chest, a plant spot and a socket view's plant, with world.json's ids.
+            var chest = Make.Go("PublicChest", null, new Vector3(2, 1), typeof(InteractivePublicChest)).GetComponent<InteractivePublicChest>();
+            chest.goChestClosed = Make.Go("ChestClosed", chest.gameObject, typeof(SpriteRenderer));
+            chest.goChestOpen = Make.Go("ChestOpen", chest.gameObject, typeof(SpriteRenderer));
+            var plant = Make.Go("PlantSpot", null, new Vector3(-2, 1), typeof(InteractiveDecorSID), typeof(PlayerPlant));
+            plant.GetComponent<InteractiveDecorSID>().IDSID = "plant-spot-1";
+            plant.GetComponent<PlayerPlant>().goSpritePlant = Make.Go("Plant", plant, typeof(SpriteRenderer));
+            plant.GetComponent<PlayerPlant>().goTextInfo = Make.Txt("Info", Make.Go("Canvas", plant, new Vector3(0, 0.8f), typeof(RectTransform), typeof(Canvas)));
+            var viewPlant = Make.Go("SocketViewPlant", null, new Vector3(6, 1), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(SocketView));
+            viewPlant.GetComponent<BoxCollider2D>().isTrigger = true;
+            viewPlant.GetComponent<SocketView>().ViewId = 1;
+            foreach (var renderer in new[] { chest.goChestClosed, chest.goChestOpen, viewPlant })
+            {
+                renderer.GetComponent<SpriteRenderer>().sprite = Art.Sprite(renderer.name);
+            }
         }
     }
 

@@ -7,8 +7,13 @@ using UnityEngine.UI;
 
 public static class Prefabs
 {
-    /// <summary>Layers: the character walks on the ground layer and stops at the terrain layer.</summary>
-    public const int LayerGround = 8, LayerCharacter = 9, LayerTerrain = 17;
+    /// <summary>
+    /// Layers: the character walks on the ground layer and stops at the terrain layer; on the
+    /// pass-through layer (rising or dropping) it goes through the platform layer.
+    /// </summary>
+    public const int LayerGround = 8, LayerCharacter = 9, LayerPassThrough = 10, LayerPlatform = 11, LayerTerrain = 17;
+    /// <summary>A gift's body lies on the floor without stopping the character.</summary>
+    public const int LayerGift = 12;
 
     public static GameObject CharacterContainer, PetContainer, MagicBall, Bomb, Bubble, Gift;
     public static GameObject UIButtonAdaptableSize, UIButtonClothItemInventory, UIButtonItemPanelSmileys,
@@ -38,15 +43,20 @@ public static class Prefabs
         });
         Gift = Host.BuildPrefab("GiftFromSky", root =>
         {
-            var box = Make.Go("Box", root, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(RoomServerPrefab));
-            box.GetComponent<BoxCollider2D>().isTrigger = true;
+            // Its body falls to the floor; its trigger box is what the character touches.
+            root.layer = LayerGift;
+            root.AddComponent<Rigidbody2D>();
+            root.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+            root.AddComponent<SpriteRenderer>().sprite = Art.Sprite("gift");
+            root.AddComponent<RoomServerPrefab>();
+            Make.Go("Box", root, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
         });
 
         UIButtonAdaptableSize = Host.BuildPrefab("UIButtonAdaptableSize", root => Button(root));
         UIButtonClothItemInventory = Host.BuildPrefab("UIButtonClothItemInventory", root =>
         {
             Button(root);
-            root.AddComponent<TooltipSourceHandler>();
+            root.AddComponent<TooltipSourceHandler>().text = "";
             root.AddComponent<UIButtonClothItemInventory>().ImageCloth = Make.Img("ImageCloth", root).GetComponent<Image>();
         });
         UIButtonItemPanelSmileys = Host.BuildPrefab("UIButtonItemPanelSmileys", root => Button(root));
@@ -64,8 +74,10 @@ public static class Prefabs
         UICellWorldMap = Host.BuildPrefab("UICellWorldMap", root =>
         {
             Ui(root, typeof(Image));
-            Make.Txt("Text", root);
-            root.AddComponent<UICellMap>();
+            var cell = root.AddComponent<UICellMap>();
+            cell.goTextCoordinates = Make.Txt("TextCoordinates", root);
+            cell.goTextCounter = Make.Txt("TextCounter", root);
+            cell.goPlayerMapIndicator = Make.Img("PlayerMapIndicator", root);
         });
         UICharacterEmoji = Host.BuildPrefab("UICharacterEmoji", root =>
         {
@@ -75,16 +87,18 @@ public static class Prefabs
         UICharacterPlayername = Host.BuildPrefab("UICharacterPlayername", root =>
         {
             root.AddComponent<Canvas>();
-            Make.Txt("Name", root);
-            Make.Txt("Writing", root, "...");
-            root.AddComponent<UICharacterPlayernamePrefab>();
+            var playername = root.AddComponent<UICharacterPlayernamePrefab>();
+            playername.goTextPlayername = Make.Txt("Name", root);
+            playername.goWritingText = Make.Txt("Writing", root, "...");
+            playername.goVipIcon = Make.Img("Vip", root);
         });
         UIInventoryItem = Host.BuildPrefab("UIInventoryItem", BuildInventoryItem);
         UIItemPanelQuests = Host.BuildPrefab("UIItemPanelQuests", root =>
         {
             Ui(root);
-            Make.Txt("Text", root);
-            root.AddComponent<UIItemPanelQuests>();
+            var item = root.AddComponent<UIItemPanelQuests>();
+            item.goTextObjective = Make.Txt("Objective", root);
+            item.goTextProgress = Make.Txt("Progress", root);
         });
         UIMapElementActionButton = Host.BuildPrefab("UIMapElementActionButton", root =>
         {
@@ -121,7 +135,7 @@ public static class Prefabs
         var audioEmotion = root.AddComponent<AudioSource>();
 
         var platformer = root.AddComponent<PlatformerCharacter2DCustom>();
-        Make.Set(platformer, "m_WhatIsGround", (LayerMask)((1 << LayerGround) | (1 << LayerTerrain)));
+        Make.Set(platformer, "m_WhatIsGround", (LayerMask)((1 << LayerGround) | (1 << LayerPlatform) | (1 << LayerTerrain)));
         platformer.audioSourceMovement = audioMovement;
         platformer.audioSourceEmotion = audioEmotion;
         root.AddComponent<Platformer2DUserControlCustom>().audioSourceEmotion = audioEmotion;
@@ -130,6 +144,7 @@ public static class Prefabs
         Make.Go("GroundCheck", root, new Vector3(0, -0.5f));
         Make.Go("CeilingCheck", root, new Vector3(0, 0.5f));
         var skin = Skin(root);
+        Outfit(skin);
 
         var c = root.AddComponent<CharacterContainer>();
         c.audioSourceMovement = audioMovement;
@@ -140,6 +155,7 @@ public static class Prefabs
         c.goFlag = Make.Go("Flag", root, new Vector3(-0.4f, 0.6f));
         c.goFlagColor = Make.Go("FlagColor", c.goFlag, typeof(SpriteRenderer));
         c.goZzzIcon = Make.Go("Zzz", root, new Vector3(0.4f, 0.8f), typeof(SpriteRenderer));
+        c.goZzzIcon.SetActive(false);
         c.goBackgroundHoverCharacter = Make.Go("BackgroundHover", root, typeof(SpriteRenderer));
         c.goBackgroundHoverCharacter.SetActive(false);
         c.goParticlePremiumEffects = Make.Go("PremiumParticles", root);
@@ -157,6 +173,11 @@ public static class Prefabs
         {
             renderer.sprite = Art.Sprite(renderer.gameObject.name);
         }
+        // The skin's sprites are drawn at half scale, the scale the reset effect sets back.
+        foreach (var renderer in skin.GetComponentsInChildren<SpriteRenderer>(true))
+        {
+            renderer.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+        }
     }
 
     /// <summary>The skin: SkinManager and the Animator the scripts drive, over the sprites.</summary>
@@ -167,9 +188,39 @@ public static class Prefabs
         return skin;
     }
 
+    /// <summary>
+    /// The character's parts over the body: the skin-coloured ones (RecolorElement) and one slot
+    /// per cloth type, each a SkinElement with its colour group and depth (deeper draws behind).
+    /// </summary>
+    static void Outfit(GameObject skin)
+    {
+        Part(skin.transform.Find("Body").gameObject, 0, 4).AddComponent<RecolorElement>();
+        Part(Make.Go("Head", skin, new Vector3(0, 0.4f), typeof(SpriteRenderer)), 0, 4).AddComponent<RecolorElement>();
+        Part(Make.Go("Eyes", skin, new Vector3(0.1f, 0.45f), typeof(SpriteRenderer)), 1, 3);
+        foreach (EnumClothType type in Enum.GetValues(typeof(EnumClothType)))
+        {
+            if (type != EnumClothType.UNKNOW && type != EnumClothType.SKIN_COLOR)
+            {
+                var cloth = Make.Go(type.ToString(), skin, typeof(SpriteRenderer), typeof(ClothCharacterElement));
+                cloth.GetComponent<ClothCharacterElement>().clothType = type;
+                // The cape hangs behind the body, the hat and glasses are worn over the head.
+                Part(cloth, 2, type == EnumClothType.CAPE ? 5 : type == EnumClothType.HAT || type == EnumClothType.GLASSES ? 0 : 2);
+            }
+        }
+    }
+
+    static GameObject Part(GameObject go, int groupId, float positionZ)
+    {
+        var element = go.AddComponent<SkinElement>();
+        element.groupId = groupId;
+        element.positionZ = positionZ;
+        return go;
+    }
+
     static void BuildInventoryItem(GameObject root)
     {
-        Ui(root);
+        // The cell itself is a button: the seed selection plants the seed of the cell clicked.
+        Ui(root, typeof(Image), typeof(Button));
         var item = root.AddComponent<UIInventoryItem>();
         item.goBg = Make.Img("Bg", root);
         item.goSpriteItem = Make.Img("SpriteItem", root);
@@ -226,6 +277,7 @@ public static class Prefabs
         r.SpriteMoney = Art.Sprite("money");
         r.SpriteTechtron = Art.Sprite("techtron");
         r.spritesEmojis = Art.Sprites("emoji", 8);
+        r.spritesRessources = Art.Sprites("ressource", Enum.GetValues(typeof(EnumRessourcesSpriteId)).Length - 1);
         r.CursorShotTexture2D = Art.Texture("cursor_shot", 32, 32);
 
         r.SoundJump = Art.Clip("jump");

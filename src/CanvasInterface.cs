@@ -944,9 +944,9 @@ public class CanvasInterface : MonoBehaviour
 
         // CHAT COMMAND
         ChatCommandSettings.SetCurrentUserCommand(message);
-        // This assignment overwrites any staff command result set in the switch above. The value
-        // returned is decided by this lookup and by the switches that follow.
-        actionDoneByCommand = ChatCommandSettings.TryExecuteAnyMatchingCommand(command, Engine.GetAccount().role) != null;
+        // Keeps a staff command result set in the switch above; a matching template command also
+        // counts as done.
+        actionDoneByCommand |= ChatCommandSettings.TryExecuteAnyMatchingCommand(command, Engine.GetAccount().role) != null;
 
         // DEBUG COMMAND
         role = Engine.GetAccount().role;

@@ -368,9 +368,13 @@ public class CharacterContainer : MonoBehaviour
                 this.NewUpdateAlgoStart1_0015();
             }
 
-            if (IsNPC)
+            if (IsNPC && CommonSettings.GetNPCMerchantItemsForSale(this.GetUsername()).Count > 0)
             {
                 Engine.DisplayActionButtonIfNearby(this.gameObject, this.transform, 1f, true, TryBuyOrSellNPC, RessourcesManager.Main.SPRITE_BUY);
+            }
+            else if (IsNPC)
+            {
+                Engine.DisplayActionButtonIfNearby(this.gameObject, this.transform, 1f, true, TryTalkWithNPC);
             }
         }
         else
@@ -425,6 +429,17 @@ public class CharacterContainer : MonoBehaviour
                 {
                     UpdateSide(false);
                 }
+            }
+
+            // Touch button opening the profile of the nearest other character within reach
+            CharacterContainer nearestCharacter = FindNearestCharacter(1.5f);
+            if (nearestCharacter)
+            {
+                ButtonTouchNearestPlayer.Instance.SetActionAndShow(nearestCharacter.OpenProfileFromMobile, nearestCharacter.GetUsername());
+            }
+            else
+            {
+                ButtonTouchNearestPlayer.Instance.Hide();
             }
         }
     }
@@ -610,8 +625,10 @@ public class CharacterContainer : MonoBehaviour
 
     public void RefreshQuestInfoIfNPC()
     {
-        goNewQuest.SetActive(false);
-        goPendingQuest.SetActive(false);
+        QuestState questState = IsNPC ? QuestsManager.GetCurrentQuestStepInfoOnNPC(this.GetUsername()) : null;
+        bool isQuestOpen = questState != null && QuestsManager.GetQuestCurrentStep(questState.globalQuestKey)?.status != GdbCharacterQuest.STATUS_FINISHED;
+        goNewQuest.SetActive(isQuestOpen && questState.playerQuestStepId == 1);
+        goPendingQuest.SetActive(isQuestOpen && questState.playerQuestStepId > 1);
     }
 
     internal void Setup(bool isMine, bool isNPC, int money, int gender, int role, int level, string characterName, SkSkinConfig skinConfig, Vector2 initialPosition = new Vector2(), Vector3 initialVelocity = new Vector3(), bool isRightSide = true, EnumPremiumType premiumType = EnumPremiumType.NONE)

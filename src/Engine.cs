@@ -1007,7 +1007,7 @@ public class Engine : MonoBehaviour
                     try
                     {
                         var myCharacter = CharacterContainer.Find(myObj.Username);
-                        myCharacter.SetNextDestination(myObj.X, myObj.Y, myObj.Speed, myObj.vSpeed);
+                        myCharacter.SetNextDestination(myObj.X, myObj.Y, myObj.Speed, myObj.vSpeed, true);
                         myCharacter.SetAnimatorParams(myObj.Ground, myObj.Speed, myObj.vSpeed, false, false, false);
                         myCharacter.UpdateSide(myObj.isRight);
                     }

@@ -73,9 +73,8 @@ public class Platformer2DUserControlCustom : MonoBehaviour
 
 
 
-			// A mouse release throws without the interval check; only the on-screen control is
-			// limited by it.
-			m_Attacking = (Engine.Main.isCursorHitEnabled && Input.GetMouseButtonUp(0)) || CanvasInterface.Instance.IsUserWantThrowBall() && IsIntervalThrowBallPassed();
+			// A mouse release and the on-screen control are both limited by the interval check.
+			m_Attacking = ((Engine.Main.isCursorHitEnabled && Input.GetMouseButtonUp(0)) || CanvasInterface.Instance.IsUserWantThrowBall()) && IsIntervalThrowBallPassed();
 			if (m_Attacking && FeaturesManager.Instance.ThrowBallEnabled && Engine.Main.RemoveMyEnergyFullFlow(CommonSettings.AMOUNT_ENERGY_THROW_BALL))
 			{
 				// The spawn point sits 0.8 units ahead of the character on the side it faces.

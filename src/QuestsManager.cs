@@ -22,23 +22,23 @@ public class QuestsManager {
     }
 
     public static bool HasPlayerDoneQuestUuid(string questUuid) {
-        return false;
+        return Engine.GetAccount().GetQuestsProgress().Any(questProgress => questProgress.status == GdbCharacterQuest.STATUS_FINISHED && quests.Any(quest => quest.uuid == questUuid && quest.quest_global_key == questProgress.quest_global_key));
     }
 
     /// <summary>
-    /// Builds one fresh progress entry per configured quest, with counter and status at 0 and
-    /// French text only when the language is "fr".
+    /// Builds one progress entry per available quest not finished yet, with the player's step as
+    /// counter (0 when new) and status, and French text only when the language is "fr".
     /// </summary>
     public static List<DataItemQuestsProgress> GetOnlyNewAvailableOrPendingQuests() {
         List<DataItemQuestsProgress> questsPlayer = new List<DataItemQuestsProgress>();
 
-        foreach (var quest in quests) {
-            
+        foreach (var quest in FilterOutQuestsNotDone(FilterOutQuestsWithRequiredLevelOrPreviousQuestDone(quests.ToList()))) {
+            GdbCharacterQuest questProgress = GetQuestCurrentStep(quest.quest_global_key);
             questsPlayer.Add(new DataItemQuestsProgress
             {
                 objectiveText = Engine.Main.GetLanguageString() == "fr" ? quest.objective_fr: quest.objective_en,
-                objectiveCurrentCounter = 0,
-                status = 0
+                objectiveCurrentCounter = questProgress != null ? questProgress.quest_step_id : 0,
+                status = questProgress != null ? questProgress.status : 0
             });
         }
         return questsPlayer;
@@ -226,6 +226,6 @@ public class QuestsManager {
     }
 
     public static int GetQuestPlayerProgressStepId(string stringQuestKey) {
-        return GetQuestProgressByKey(stringQuestKey).quest_step_id;
+        return GetQuestCurrentStep(stringQuestKey)?.quest_step_id ?? 1;
     }
 }

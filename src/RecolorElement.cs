@@ -4,15 +4,18 @@ public class RecolorElement : MonoBehaviour
 {
     public static Color htmlColorToColor(string html)
     {
-        return default(Color);
+        Color color;
+        ColorUtility.TryParseHtmlString(html, out color);
+        return color;
     }
 
     public static string colorToHtmlCode(Color color)
     {
-        return null;
+        return "#" + ColorUtility.ToHtmlStringRGB(color);
     }
 
     public void SetRealColor(string html)
     {
+        GetComponent<SpriteRenderer>().color = htmlColorToColor(html);
     }
 }

@@ -31,6 +31,7 @@ public class RessourcesManager : MonoBehaviour
     public Sprite SpriteMoney;
     public Sprite SpriteTechtron;
     public List<Sprite> spritesEmojis;
+    public List<Sprite> spritesRessources;
     public Texture2D CursorShotTexture2D;
 
     public float VolumeEffect = 1f;

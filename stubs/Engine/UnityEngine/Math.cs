@@ -223,6 +223,11 @@ namespace UnityEngine
             return true;
         }
 
+        public static string ToHtmlStringRGB(Color color) =>
+            string.Format("{0:X2}{1:X2}{2:X2}", Channel(color.r), Channel(color.g), Channel(color.b));
+
+        static int Channel(float v) => (int)Math.Round(Math.Clamp(v, 0f, 1f) * 255);
+
         static Color FromRgba(uint c) => new Color(((c >> 24) & 255) / 255f, ((c >> 16) & 255) / 255f, ((c >> 8) & 255) / 255f, (c & 255) / 255f);
     }
 }
