@@ -27,9 +27,11 @@ public static class MapScenes
         background.tag = "Background";
         background.GetComponent<SpriteRenderer>().sprite = Art.Sprite("background_" + tile);
 
-        // The floor's top is at y 0.5, where characters placed at y 1 stand; it runs a little past
-        // both edges, so walking out of the map stays on the ground.
-        Solid("Floor", Prefabs.LayerGround, new Vector2(0, 0), new Vector2(halfWidth * 2 + 4, 1));
+        // The floor's top is at y 0.5, where characters placed at y 1 stand (in the heaven map at
+        // y -0.5, where Engine places them at y 0); it runs a little past both edges, so walking out
+        // of the map stays on the ground.
+        float floorY = tile == Engine.HEAVEN_MAP_NAME ? -1 : 0;
+        Solid("Floor", Prefabs.LayerGround, new Vector2(0, floorY), new Vector2(halfWidth * 2 + 4, 1));
         if (!Tiles.Contains("Map_" + (x - 1) + "_" + y))
         {
             Solid("WallLeft", Prefabs.LayerTerrain, new Vector2(-halfWidth - 0.5f, 0), new Vector2(1, halfHeight * 2));

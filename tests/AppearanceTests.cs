@@ -44,10 +44,12 @@ public class AppearanceTests
     {
         StartAsGuest();
         Effect(Engine.GetMyPlayername(), ApplyEffectType.SET_COLOR, 0, "#FF0000");
+        Effect(Engine.GetMyPlayername(), ApplyEffectType.SET_SIZE, 2);
         Until(() => BodyColour() == "#FF0000", "the own character turns red");
 
         Teleport("Map_1_0", 0);
         Until(() => Engine.GetAccount().roomName == "Map_1_0" && CharacterContainer.Mine && BodyColour() == "#FF0000", "red in Map_1_0");
+        Until(() => CharacterContainer.Mine.transform.localScale.x == 2, "big in Map_1_0");
 
         // Back in Map_0_0 beside the water (x 7..8) and walking into it: the reset comes back.
         Teleport("Map_0_0", 5);

@@ -107,5 +107,7 @@ public class CombatTests
         Engine.GetAccount().HP = 1;
         GameServer.SendRawToAll("STCPetAttackAction|||{\"PetDbId\":1}");
         Until(() => Engine.GetAccount().roomName == Engine.HEAVEN_MAP_NAME, "HP 0 takes me to heaven");
+        Run(2);
+        Assert.Equal(Engine.HEAVEN_MAP_NAME, Engine.GetAccount().roomName);
     }
 }

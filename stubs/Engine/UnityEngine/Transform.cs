@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Transform and RectTransform (hierarchy; world position = parent's
-// position + localPosition, no rotation applied; rotation is stored only).
+// position + localPosition scaled by the parent's scale, no rotation applied; rotation is stored only).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -18,8 +18,13 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => m_Parent == null ? m_LocalPosition : m_Parent.position + m_LocalPosition;
-            set => m_LocalPosition = m_Parent == null ? value : value - m_Parent.position;
+            get => m_Parent == null ? m_LocalPosition : m_Parent.position + Vector3.Scale(m_Parent.lossyScale, m_LocalPosition);
+            set => m_LocalPosition = m_Parent == null ? value : Unscale(value - m_Parent.position, m_Parent.lossyScale);
+        }
+
+        static Vector3 Unscale(Vector3 v, Vector3 s)
+        {
+            return new Vector3(s.x != 0 ? v.x / s.x : v.x, s.y != 0 ? v.y / s.y : v.y, s.z != 0 ? v.z / s.z : v.z);
         }
 
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
@@ -54,8 +59,7 @@ namespace UnityEngine
             if (worldPositionStays)
             {
                 position = pos;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                m_LocalScale = new Vector3(ps.x != 0 ? scale.x / ps.x : scale.x, ps.y != 0 ? scale.y / ps.y : scale.y, ps.z != 0 ? scale.z / ps.z : scale.z);
+                m_LocalScale = Unscale(scale, p == null ? Vector3.one : p.lossyScale);
             }
             Runtime.ActivityChanged(gameObject, was);
         }
