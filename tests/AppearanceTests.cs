@@ -181,14 +181,4 @@ public class AppearanceTests
         Host.SetKey(key, false);
         Host.Frame();
     }
-
-    static void LoginAs(string username, string password)
-    {
-        var login = CanvasInterface.Instance.panelLogin;
-        Host.Click(CanvasInterface.Instance.panelButtonsGuest.goButtonLogin);
-        login.goInputUsername.GetComponent<InputField>().text = username;
-        login.goInputPassword.GetComponent<InputField>().text = password;
-        Host.Click(login.goButtonLogin);
-        Until(() => CharacterContainer.Mine && CharacterContainer.Mine.GetUsername() == username, username + "'s character");
-    }
 }

@@ -168,12 +168,7 @@ public class ChatTests
     static void StartAs(string username, string password)
     {
         StartAsGuest();
-        var login = CanvasInterface.Instance.panelLogin;
-        Host.Click(CanvasInterface.Instance.panelButtonsGuest.goButtonLogin);
-        login.goInputUsername.GetComponent<InputField>().text = username;
-        login.goInputPassword.GetComponent<InputField>().text = password;
-        Host.Click(login.goButtonLogin);
-        Until(() => CharacterContainer.Mine && CharacterContainer.Mine.GetUsername() == username, username + " in the world");
+        LoginAs(username, password);
     }
 
     /// <summary>Another player joining the own room at x; waits for their character.</summary>

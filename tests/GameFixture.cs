@@ -35,10 +35,22 @@ public static class GameFixture
     }
 
     /// <summary>Starts and waits until the own guest character stands in its room.</summary>
-    public static void StartAsGuest()
+    public static void StartAsGuest(Action<GameServer.WorldData> world = null)
     {
-        Start();
+        Start(world: world);
         Until(() => CharacterContainer.Mine && Engine.GetAccount().roomName != null, "the guest enters the world");
+    }
+
+    /// <summary>Logs in through the login panel, as the player does, and waits until that account's character stands in its room.</summary>
+    public static void LoginAs(string username, string password)
+    {
+        var login = CanvasInterface.Instance.panelLogin;
+        Host.Click(CanvasInterface.Instance.panelButtonsGuest.goButtonLogin);
+        login.goInputUsername.GetComponent<UnityEngine.UI.InputField>().text = username;
+        login.goInputPassword.GetComponent<UnityEngine.UI.InputField>().text = password;
+        Host.Click(login.goButtonLogin);
+        Until(() => Engine.GetMyPlayername() == username && CharacterContainer.Mine && CharacterContainer.Mine.GetUsername() == username
+            && Engine.GetAccount().roomName != null, username + " in the world");
     }
 
     /// <summary>Runs frames (the terminal typing queued lines) until cond holds; false on timeout.</summary>

@@ -19,15 +19,8 @@ public class ItemsTests
     /// <summary>Starts as alice (money 500, techtron 100, 3 ecaluptos seeds and 2 wood).</summary>
     static void StartAsAlice(Action<GameServer.WorldData> world = null)
     {
-        Start(world: world);
-        Until(() => CharacterContainer.Mine && Engine.GetAccount().roomName != null, "the guest enters the world");
-        var login = CanvasInterface.Instance.panelLogin;
-        Host.Click(CanvasInterface.Instance.panelButtonsGuest.goButtonLogin);
-        login.goInputUsername.GetComponent<InputField>().text = "alice";
-        login.goInputPassword.GetComponent<InputField>().text = "alicepw";
-        Host.Click(login.goButtonLogin);
-        Until(() => CharacterContainer.Find("alice") && CharacterContainer.Mine == CharacterContainer.Find("alice")
-            && Engine.GetAccount().roomName != null, "alice in the world");
+        StartAsGuest(world);
+        LoginAs("alice", "alicepw");
     }
 
     /// <summary>Holds an arrow key until the character reaches x (again the other way if a slow frame overshot it).</summary>

@@ -79,15 +79,9 @@ public class QuestTests
 
     static void StartAsAliceNearTheProfesseur(System.Action<GameServer.WorldData> world = null)
     {
-        Start(world: world);
-        Until(() => CharacterContainer.Mine && Engine.GetAccount().roomName != null, "the guest enters the world");
-        var login = CanvasInterface.Instance.panelLogin;
-        Host.Click(CanvasInterface.Instance.panelButtonsGuest.goButtonLogin);
-        login.goInputUsername.GetComponent<InputField>().text = "alice";
-        login.goInputPassword.GetComponent<InputField>().text = "alicepw";
-        Host.Click(login.goButtonLogin);
-        Until(() => Engine.GetMyPlayername() == "alice" && CharacterContainer.Mine && CharacterContainer.Mine.GetUsername() == "alice"
-            && CharacterContainer.Find("Professeur"), "alice in Map_0_0");
+        StartAsGuest(world);
+        LoginAs("alice", "alicepw");
+        Until(() => CharacterContainer.Find("Professeur"), "alice in Map_0_0");
 
         Host.SetKey(KeyCode.LeftArrow, true);
         Until(() => CharacterContainer.Mine.transform.position.x < -3.6f, "alice walks to the Professeur");

@@ -17,16 +17,6 @@ public class SessionTests
         GameServer.SendRawToAll(message.GetType().Name + "|||" + JsonConvert.SerializeObject(message));
     }
 
-    static void LogIn(string username, string password)
-    {
-        var login = CanvasInterface.Instance.panelLogin;
-        Host.Click(CanvasInterface.Instance.panelButtonsGuest.goButtonLogin);
-        login.goInputUsername.GetComponent<InputField>().text = username;
-        login.goInputPassword.GetComponent<InputField>().text = password;
-        Host.Click(login.goButtonLogin);
-        Until(() => Engine.GetMyPlayername() == username, username + " logged in");
-    }
-
     /// <summary>Waits until the game (a new Engine after a reload) has a handshake other than the one given.</summary>
     static void UntilNewHandshake(int oldSid)
     {
@@ -52,7 +42,7 @@ public class SessionTests
         Assert.Equal(0.25f, ci.goImageExperienceProgress.GetComponent<Image>().fillAmount, 3);
         Assert.False(Logged("PlayInAppReview"));
 
-        LogIn("alice", "alicepw");
+        LoginAs("alice", "alicepw");
         Assert.Equal(1, Engine.GetAccount().Level);
         Server(new STCLevelUp { Playername = "alice", Level = 2, PreviousLevelXP = 100, NextLevelXP = 300 });
         Until(() => Logged("PlayInAppReview: review request flow displayed"), "the review request");
@@ -262,7 +252,7 @@ public class SessionTests
         Until(() => ShownLayer() == "NIGHT", "the night layer");
         Assert.DoesNotContain("modified weather", Chat());
 
-        LogIn("admin", "adminpw");
+        LoginAs("admin", "adminpw");
         Server(new STCChangeAtmosphere { From = "modo", AtmosphereMode = EnumAtmosphere.RAIN });
         Until(() => ShownLayer() == "RAIN", "the rain layer");
         Assert.Contains("modo modified weather to RAIN !", Chat());
