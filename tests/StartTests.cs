@@ -50,6 +50,17 @@ public class StartTests
     }
 
     [Fact]
+    public void J1_ALostConnectionReloadsTheGameUpToANewHandshake()
+    {
+        StartAsGuest();
+        var engine = Engine.Main;
+        GameServer.Stop();
+        Until(() => Logged("Not connected to server anymore"), "the lost connection");
+        GameServer.Start();
+        Until(() => Engine.Main != engine && Engine.GetMyPlayername() != null && CharacterContainer.Mine, "the game started again");
+    }
+
+    [Fact]
     public void J2_TheGuestStandsInMap_0_0WithTheRoomsNPCs()
     {
         StartAsGuest();
