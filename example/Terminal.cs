@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public static class Terminal
 {
     static readonly ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
-    static bool enterHeld;
+    static bool enterHeld, lineTyped;
     static string loading, alert, sentence;
     static List<string> chat = new List<string>();
 
@@ -26,7 +26,10 @@ public static class Terminal
         typed.Enqueue(line);
     }
 
-    /// <summary>Once a frame: types the next queued line or releases Enter, then shows what changed.</summary>
+    /// <summary>
+    /// Once a frame: types the next queued line, presses Enter the frame after (the field holds the
+    /// text for a frame, as when a player types) or releases Enter, then shows what changed.
+    /// </summary>
     public static void Tick()
     {
         if (enterHeld)
@@ -34,13 +37,18 @@ public static class Terminal
             Host.SetKey(KeyCode.Return, false);
             enterHeld = false;
         }
+        else if (lineTyped)
+        {
+            Host.SetKey(KeyCode.Return, true);
+            enterHeld = true;
+            lineTyped = false;
+        }
         else if (CanvasInterface.Instance && CharacterContainer.Mine && typed.TryDequeue(out var line))
         {
             var field = CanvasInterface.Instance.goInputMessage;
             Host.Click(field);
             field.GetComponent<InputField>().text = line;
-            Host.SetKey(KeyCode.Return, true);
-            enterHeld = true;
+            lineTyped = true;
         }
         if (Echo)
         {
@@ -51,7 +59,7 @@ public static class Terminal
     public static void Reset()
     {
         typed.Clear();
-        enterHeld = false;
+        enterHeld = lineTyped = false;
         loading = alert = sentence = null;
         chat = new List<string>();
     }

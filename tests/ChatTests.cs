@@ -20,6 +20,9 @@ public class ChatTests
 
         Type("hello <b>all</b>");
         Got<STCSendRoomMessage>(other, m => m.Username == me && m.Message == "hello all");
+        // The typed line shows my writing mark to the other until it is sent.
+        Got<STCWritingRoomMessage>(other, m => m.From == me && m.IsWriting);
+        Got<STCWritingRoomMessage>(other, m => m.From == me && !m.IsWriting);
         Until(() => Chat().Contains(me + ": hello all"), "the line in the chat log");
         Assert.Equal(energy - CommonSettings.AMOUNT_ENERGY_SEND_MESSAGE, Engine.GetAccount().Energy);
         Until(() => CharacterContainer.Mine.currentBubble, "the bubble");

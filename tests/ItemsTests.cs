@@ -126,7 +126,7 @@ public class ItemsTests
             var chest = w.rooms["Map_0_0"].chest;
             chest.delaySeconds = 2;
             chest.gains = new[] { new SkChestGain { Type = "money", Value = "0", Quantity = 50 }, new SkChestGain { Type = "techtron", Value = "0", Quantity = 5 }, new SkChestGain { Type = "cape", Value = "3", Quantity = 1 } };
-            w.rooms["Map_0_0"].socketViewPlants[0].gains = new[] { new SkChestGain { Type = "techtron", Value = "0", Quantity = 2 } };
+            w.rooms["Map_0_0"].socketViewPlants[0].gains = new[] { new SkChestGain { Type = "techtron", Value = "0", Quantity = 2 }, new SkChestGain { Type = "resource", Value = "4", Quantity = 1 } };
         });
         var account = Engine.GetAccount();
         var chestObject = UnityEngine.Object.FindObjectOfType<InteractivePublicChest>();
@@ -145,7 +145,7 @@ public class ItemsTests
         Until(() => UnityEngine.Object.FindObjectOfType<RoomServerPrefab>() == null, "the gift gone");
 
         WalkTo(6);
-        Until(() => account.techtron == 107, "the plant's techtron");
+        Until(() => account.techtron == 107 && Quantity(EnumRessourcesSpriteId.WOOD) == 3, "the plant's techtron and wood");
         Run(0.5f);
         Assert.Single(Host.LogLines, l => l.Contains("SENT: CTSRoomServerPrefabDestroy"));
         Assert.Single(Host.LogLines, l => l.Contains("SENT: CTSSocketViewPlantTriggerEnter"));

@@ -174,5 +174,14 @@ public class MoveTests
         Host.SetScroll(-1);
         Run(0.3f);
         Assert.Equal(100, pixelPerfect.assetsPixelsPerUnit);
+
+        // A narrower window keeps the zoom: the camera is sized anew, the UI scale drops to 1.
+        Host.SetScreen(1000, 700);
+        Run(0.3f);
+        Assert.Equal(3.5f, camera.orthographicSize, 3);
+        Assert.Equal(1, CanvasInterface.Instance.GetComponent<CanvasScaler>().scaleFactor);
+        // Wider than the map at its zoom (150 there): the camera stays centred.
+        Host.SetScreen(3840, 2160);
+        Until(() => pixelPerfect.assetsPixelsPerUnit == 150 && camera.transform.position.x == 0, "the camera centred on a wide screen");
     }
 }

@@ -297,6 +297,8 @@ public static partial class GameServer
                 {
                     ApplyGains(p.Account, viewPlant.gains);
                     SendToRoom(p.Room, new STCSocketViewPlantTriggerEnter { ViewId = m.ViewId, Playername = p.Name, Gains = viewPlant.gains });
+                    // The room's message only shows the icons (crediting techtron one per icon); the rest comes as a gain.
+                    Send(p, new STCWinGain { Username = p.Name, Gains = viewPlant.gains });
                 }
 
                 break;
