@@ -30,6 +30,7 @@ public class AppearanceTests
         Assert.Equal(new Vector2(2, -2), (Vector2)me.transform.localScale);
         Assert.Equal(new Color(1, 0, 0, 0.5f), body.color);
         Assert.Equal(0.3f, body.transform.localScale.x, 3);
+        Run(0.5f);
 
         Effect(name, ApplyEffectType.SET_RESET);
         Until(() => Engine.GetAccount().Effects.Count == 0, "the reset");
@@ -37,6 +38,24 @@ public class AppearanceTests
         Assert.Equal("#F1C27D", UtilsUnity.ToHex(body.color));
         Assert.Equal(1, body.color.a);
         Assert.Equal(0.5f, body.transform.localScale.x, 3);
+        Until(() => StandsOnTheFloor(me), "upright on the floor after the reset");
+
+        // A flip and a flip back: it stands on the floor again and walks.
+        Effect(name, ApplyEffectType.SET_FLIP_VERTICAL);
+        Until(() => me.transform.localScale.y == -1, "the flip");
+        Run(0.5f);
+        Effect(name, ApplyEffectType.SET_FLIP_VERTICAL);
+        Until(() => me.transform.localScale.y == 1, "the flip back");
+        Until(() => StandsOnTheFloor(me), "upright on the floor after the flip back");
+        float x = me.transform.position.x;
+        Walk(KeyCode.RightArrow, () => me.transform.position.x > x + 1, "walking on");
+        Run(0.3f);
+        Assert.True(StandsOnTheFloor(me));
+    }
+
+    static bool StandsOnTheFloor(CharacterContainer character)
+    {
+        return character.GetComponent<PlatformerCharacter2DCustom>().IsGrounded && System.Math.Abs(character.transform.position.y - 1) < 0.05f;
     }
 
     [Fact]

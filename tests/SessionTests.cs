@@ -234,6 +234,16 @@ public class SessionTests
         Until(() => CharacterContainer.Mine && CharacterContainer.Mine.transform.position.x > 6, "released at x 7.1");
         Assert.Equal("Map_-2_0", Engine.GetAccount().roomName);
         Assert.False(Shown(special));
+
+        // Placed with its feet in the floor (y 0.714), it stands on it, stays and walks.
+        var me = CharacterContainer.Mine;
+        Until(() => me.GetComponent<PlatformerCharacter2DCustom>().IsGrounded && Math.Abs(me.transform.position.y - 1) < 0.05f, "standing on the floor");
+        Host.SetKey(KeyCode.LeftArrow, true);
+        Run(0.2f);
+        Host.SetKey(KeyCode.LeftArrow, false);
+        Run(0.5f);
+        Assert.True(me && me.transform.position.x < 6.5f && me.GetComponent<PlatformerCharacter2DCustom>().IsGrounded);
+        Assert.Equal("Map_-2_0", Engine.GetAccount().roomName);
     }
 
     static string ShownLayer()

@@ -252,8 +252,14 @@ namespace UnityEngine
                     max = new Vector2(Math.Max(max.x, cc.x + hh.x), Math.Max(max.y, cc.y + hh.y));
                 }
                 Vector2 half = (max - min) / 2, start = (max + min) / 2, box = start;
-                var solids = solid.Where(p => p.rb != rb && Collides(rb.gameObject, p.c.gameObject))
-                    .Select(p => p.c.Box()).Where(s => !BoxOverlap(start, half, s.center, s.half, -skin)).ToList();
+                var solids = solid.Where(p => p.rb != rb && Collides(rb.gameObject, p.c.gameObject)).Select(p => p.c.Box()).ToList();
+                // A body already inside a solid is pushed out of it along the shallower axis first.
+                foreach (var s in solids.Where(s => BoxOverlap(box, half, s.center, s.half, -skin)))
+                {
+                    float px = half.x + s.half.x - Math.Abs(box.x - s.center.x), py = half.y + s.half.y - Math.Abs(box.y - s.center.y);
+                    if (px < py) box.x += box.x < s.center.x ? -px : px;
+                    else box.y += box.y < s.center.y ? -py : py;
+                }
                 box.x += d.x;
                 foreach (var s in solids)
                 {
