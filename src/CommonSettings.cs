@@ -43,7 +43,7 @@ public static class CommonSettings
         { EnumRessourcesSpriteId.STONE, 4 },
     };
 
-    private static EnumRessourcesSpriteId[] MERCHANT_ITEMS_FOR_SALE = { EnumRessourcesSpriteId.SEED_ECALUPTOS, EnumRessourcesSpriteId.SEED_SUNFLOWER, EnumRessourcesSpriteId.WOOD };
+    private static EnumRessourcesSpriteId[] MERCHANT_ITEMS_FOR_SALE = { EnumRessourcesSpriteId.SEED_ECALUPTOS, EnumRessourcesSpriteId.WOOD };
 
     // Level needed to find a cloth in a chest, by cloth id; higher ids need the last level.
     private static int[] LEVELS_FOR_CHEST_CLOTH = { 1, 1, 2, 3, 5, 8, 10 };

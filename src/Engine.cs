@@ -341,9 +341,9 @@ public class Engine : MonoBehaviour
     {
         string ip;
 
-        // Even attempts use the primary address and odd ones the secondary, so retries alternate
-        // between the two.
-        if (this.reconnectTime % 2 == 0)
+        // Only a reconnectTime of exactly 0 selects the primary address. Every other value selects
+        // the secondary one.
+        if (this.reconnectTime == 0)
         {
             ip = CommonSettings.EXTERNAL_ADRESS;
         }

@@ -70,11 +70,13 @@ public class AppearanceTests
         Until(() => Engine.GetAccount().roomName == "Map_1_0" && CharacterContainer.Mine && BodyColour() == "#FF0000", "red in Map_1_0");
         Until(() => CharacterContainer.Mine.transform.localScale.x == 2, "big in Map_1_0");
 
-        // Back in Map_0_0 beside the water (x 7..8) and walking into it: the reset comes back.
+        // Back in Map_0_0 beside the water (x 7..8) and walking into it: the reset comes back. It
+        // stops in the water, since walking on while the reset is on its way reaches Map_1_0.
         Teleport("Map_0_0", 5);
         Until(() => Engine.GetAccount().roomName == "Map_0_0" && CharacterContainer.Mine && CharacterContainer.Mine.transform.position.x == 5, "Map_0_0");
         Assert.Equal("#FF0000", BodyColour());
-        Walk(KeyCode.RightArrow, () => Engine.GetAccount().Effects.Count == 0, "the water's reset");
+        Walk(KeyCode.RightArrow, () => CharacterContainer.Mine.transform.position.x > 7, "into the water");
+        Until(() => Engine.GetAccount().Effects.Count == 0, "the water's reset");
         Assert.Equal("#F1C27D", BodyColour());
 
         // The paint bucket at x -7 colours the character with its colour.

@@ -72,26 +72,26 @@ public class ItemsTests
     [Fact]
     public void J18_NearTheMerchantEOpensItsListsToBuyAndSell()
     {
-        StartAsAlice(w => Alice(w).money = 25);
+        StartAsAlice(w => Alice(w).money = 15);
         var merchant = PanelMerchant.Main;
         WalkTo(3.5f);
         PressE();
         Run(0.1f);
         Assert.True(Shown(merchant));
-        Assert.Equal(3, Items(merchant.goItemsCellsContainerToBuy));
+        Assert.Equal(2, Items(merchant.goItemsCellsContainerToBuy));
         Assert.Equal(2, Items(merchant.goItemsCellsContainerToSell));
 
-        // The sunflower seed costs 20: bought, then too dear with the 5 left.
-        var sunflower = merchant.goItemsCellsContainerToBuy.GetComponentsInChildren<UIInventoryItem>()[1];
-        Host.Click(sunflower.goButtonAction);
+        // The ecaluptos seed costs 10: bought, then too dear with the 5 left.
+        var seed = merchant.goItemsCellsContainerToBuy.GetComponentsInChildren<UIInventoryItem>()[0];
+        Host.Click(seed.goButtonAction);
         Assert.Equal(5, Engine.GetAccount().money);
-        Assert.Equal(1, Quantity(EnumRessourcesSpriteId.SEED_SUNFLOWER));
+        Assert.Equal(4, Quantity(EnumRessourcesSpriteId.SEED_ECALUPTOS));
         Assert.False(Shown(merchant));
         Until(() => Alice(GameServer.World).money == 5, "the server's money");
 
         PressE();
         Run(0.1f);
-        Host.Click(merchant.goItemsCellsContainerToBuy.GetComponentsInChildren<UIInventoryItem>()[1].goButtonAction);
+        Host.Click(merchant.goItemsCellsContainerToBuy.GetComponentsInChildren<UIInventoryItem>()[0].goButtonAction);
         Assert.Equal("Not enough money!", Terminal.AlertText());
         Assert.Equal(5, Engine.GetAccount().money);
 
