@@ -38,7 +38,7 @@ public class AppearanceTests
         Assert.Equal("#F1C27D", UtilsUnity.ToHex(body.color));
         Assert.Equal(1, body.color.a);
         Assert.Equal(0.5f, body.transform.localScale.x, 3);
-        Until(() => StandsOnTheFloor(me), "upright on the floor after the reset");
+        Until(() => StandsAt(1), "upright on the floor after the reset");
 
         // A flip and a flip back: it stands on the floor again and walks.
         Effect(name, ApplyEffectType.SET_FLIP_VERTICAL);
@@ -46,16 +46,11 @@ public class AppearanceTests
         Run(0.5f);
         Effect(name, ApplyEffectType.SET_FLIP_VERTICAL);
         Until(() => me.transform.localScale.y == 1, "the flip back");
-        Until(() => StandsOnTheFloor(me), "upright on the floor after the flip back");
+        Until(() => StandsAt(1), "upright on the floor after the flip back");
         float x = me.transform.position.x;
         Walk(KeyCode.RightArrow, () => me.transform.position.x > x + 1, "walking on");
         Run(0.3f);
-        Assert.True(StandsOnTheFloor(me));
-    }
-
-    static bool StandsOnTheFloor(CharacterContainer character)
-    {
-        return character.GetComponent<PlatformerCharacter2DCustom>().IsGrounded && System.Math.Abs(character.transform.position.y - 1) < 0.05f;
+        Assert.True(StandsAt(1));
     }
 
     [Fact]

@@ -76,6 +76,13 @@ public static class GameFixture
         RunUntil(() => Time.unscaledTime >= end, float.MaxValue);
     }
 
+    /// <summary>Whether the own character stands on the ground at height y.</summary>
+    public static bool StandsAt(float y)
+    {
+        var me = CharacterContainer.Mine;
+        return me.GetComponent<PlatformerCharacter2DCustom>().IsGrounded && Math.Abs(me.transform.position.y - y) < 0.05f;
+    }
+
     /// <summary>The chat log as the terminal shows it.</summary>
     public static string Chat()
     {

@@ -23,11 +23,6 @@ public class MoveTests
         Until(() => other.Receives(match, 0), what);
     }
 
-    static bool StandsAt(float y)
-    {
-        return Me.GetComponent<PlatformerCharacter2DCustom>().IsGrounded && Math.Abs(Me.transform.position.y - y) < 0.05f;
-    }
-
     [Fact]
     public void J11_TheArrowsWalkAndJumpTheOwnCharacterAndItsPositionsAreSent()
     {

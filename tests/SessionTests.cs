@@ -237,12 +237,12 @@ public class SessionTests
 
         // Placed with its feet in the floor (y 0.714), it stands on it, stays and walks.
         var me = CharacterContainer.Mine;
-        Until(() => me.GetComponent<PlatformerCharacter2DCustom>().IsGrounded && Math.Abs(me.transform.position.y - 1) < 0.05f, "standing on the floor");
+        Until(() => StandsAt(1), "standing on the floor");
         Host.SetKey(KeyCode.LeftArrow, true);
         Run(0.2f);
         Host.SetKey(KeyCode.LeftArrow, false);
         Run(0.5f);
-        Assert.True(me && me.transform.position.x < 6.5f && me.GetComponent<PlatformerCharacter2DCustom>().IsGrounded);
+        Assert.True(me && me.transform.position.x < 6.5f && StandsAt(1));
         Assert.Equal("Map_-2_0", Engine.GetAccount().roomName);
     }
 
