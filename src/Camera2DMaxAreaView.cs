@@ -98,11 +98,10 @@ public class Camera2DMaxAreaView : MonoBehaviour
         {
             Vector2 vecCamera = transform.position;
             Vector2 vecBackground = bg.transform.position;
-            // The background offset is 6% of its horizontal distance from the camera, so it moves
-            // more slowly than the foreground.
-            float fx = +(vecBackground.x - vecCamera.x) * RATIO_X_MOVEMENT_PARALIX;
-            // Vertically, the background and camera positions are added rather than subtracted
-            // before being scaled by 5%.
+            // The background follows 6% of the camera's horizontal movement, so it moves more
+            // slowly than the foreground.
+            float fx = +(vecBackground.x + vecCamera.x) * RATIO_X_MOVEMENT_PARALIX;
+            // Vertically the same, scaled by 5%.
             float fy = (vecBackground.y + vecCamera.y) * (RATIO_Y_MOVEMENT_PARALIX);
             bg.transform.position = new Vector2(fx, fy);
         }

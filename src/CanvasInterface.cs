@@ -569,10 +569,9 @@ public class CanvasInterface : MonoBehaviour
                     string startsAtTimeString = Translate.Get("{0} at {1}", startAt.ToString("dddd"), startAt.ToString("HH:mm"));
 
                     TimeSpan dateDiff = startAt - DateTime.Now;
-                    // Days truncates toward zero. Anything under 48 hours, and every past start,
-                    // falls in here first as "Tomorrow". It becomes "Today" only when it is also
-                    // under 24 hours and on the same day of the year.
-                    if (dateDiff.Days <= 1)
+                    // A start today or tomorrow falls in here first as "Tomorrow". It becomes
+                    // "Today" only when it is also under 24 hours and on the same day of the year.
+                    if (startAt.Date >= DateTime.Now.Date && startAt.Date <= DateTime.Now.Date.AddDays(1))
                     {
                         startsAtTimeString = Translate.Get("Tomorrow at {0}", startAt.ToString("HH:mm"));
                         if (dateDiff.TotalHours < 24)
@@ -983,12 +982,21 @@ public class CanvasInterface : MonoBehaviour
         {
             case COMMAND_TP_P2P:
                 {
+                    // Without both names it is no command: the line goes to the room.
+                    if (args.Count < 3)
+                    {
+                        break;
+                    }
                     Engine.Main.SendClass(new CTSTeleportP2PCommand() { UsernameFrom = args[1], UsernameTo = args[2] });
                     actionDoneByCommand = true;
                 }
                 break;
             case COMMAND_TP_MAP:
                 {
+                    if (args.Count < 3)
+                    {
+                        break;
+                    }
                     Engine.Main.SendClass(new CTSTeleportMapCommand() { Username = args[1], Map = args[2], X = 0, Y = 0 });
                     actionDoneByCommand = true;
                 }
@@ -1163,6 +1171,10 @@ public class CanvasInterface : MonoBehaviour
                 actionDoneByCommand = true;
                 break;
             case COMMAND_KICK:
+                if (args.Count < 2)
+                {
+                    break;
+                }
                 // Removes "command target " so only the reason text is left. If no reason was
                 // given, the whole message is kept.
                 textMessage = message.Replace(args[0] + " " + args[1] + " ", "");
@@ -1170,6 +1182,10 @@ public class CanvasInterface : MonoBehaviour
                 actionDoneByCommand = true;
                 break;
             case COMMAND_SET_PLAYER_TEAM_COLOR:
+                if (args.Count < 3)
+                {
+                    break;
+                }
                 Engine.Main.SendClass(new CTSSetPlayerTeam() { To = args[1], ColorTeam = args[2] });
                 actionDoneByCommand = true;
                 break;
@@ -1179,6 +1195,10 @@ public class CanvasInterface : MonoBehaviour
                 actionDoneByCommand = true;
                 break;
             case COMMAND_START_EVENT:
+                if (args.Count < 3)
+                {
+                    break;
+                }
                 Engine.Main.SendClass(new CTSStartEvent() { Name = args[1], DurationMinutes = System.Convert.ToInt32(args[2]) });
                 actionDoneByCommand = true;
                 break;
@@ -1187,6 +1207,10 @@ public class CanvasInterface : MonoBehaviour
                 actionDoneByCommand = true;
                 break;
             case COMMAND_ADD_POINTS_EVENT:
+                if (args.Count < 3)
+                {
+                    break;
+                }
                 Engine.Main.SendClass(new CTSAddPointsEvent() { AddedPoints = System.Convert.ToInt32(args[2]), ToTeamColor = args[1] });
                 actionDoneByCommand = true;
                 break;
@@ -1201,6 +1225,11 @@ public class CanvasInterface : MonoBehaviour
                 case COMMAND_PRIVATE_MESSAGE:
                 case COMMAND_PRIVATE_MESSAGE2:
                     {
+                        // Without a recipient it is no command: the line goes to the room.
+                        if (args.Count < 2)
+                        {
+                            break;
+                        }
                         // Removes "/p name " to get the body. With no body the text does not
                         // match, and the whole command line is sent and echoed.
                         textMessage = message.Trim().Replace(args[0] + " " + args[1] + " ", "");

@@ -569,9 +569,14 @@ public class Engine : MonoBehaviour
         // An incoming frame is "TypeName|||json". Part [0] is resolved as a CLR type name and part
         // [1] is parsed with JsonUtility into that type.
         var explode = reply.Split(new string[] { "|||" }, StringSplitOptions.None);
-        // With throwOnError set to true, a name that does not resolve throws here, and that
-        // happens before the try block further down.
-        var type = System.Type.GetType(explode[0], true);
+        // A frame without the separator, or whose name does not resolve, is logged and skipped so
+        // the socket coroutine goes on with the next frames.
+        var type = explode.Length > 1 ? System.Type.GetType(explode[0], false) : null;
+        if (type == null)
+        {
+            Debug.LogWarning("Unknown message: " + reply);
+            return;
+        }
         var obj = JsonUtility.FromJson(explode[1], type);
         // The handler table is rebuilt on every received message. Its lambdas capture this, so
         // they act on the current account and scene state.
@@ -582,14 +587,15 @@ public class Engine : MonoBehaviour
                 {
                     var myObj = (STCSendSecurityKey)sObj;
 
-                    // When the client is too old, retries stop and the old-version scene loads.
-                    // The rest of this handler still runs afterwards, including CTSSendClientInfo.
+                    // When the client is too old, retries stop, the old-version scene loads and
+                    // nothing more is sent on the closed socket.
                     if (CommonSettings.VERSION < myObj.MinimumRequiredClientVersion)
                     {
                         isAllowedToRetryConnection = false;
                         isWaitingForSocketIncoming = false;
                         this.DisconnectSocket();
                         SceneManager.LoadScene("#OldVersion", LoadSceneMode.Single);
+                        return;
                     }
 
                     // Outgoing message keys count up from this value. See SendClass.

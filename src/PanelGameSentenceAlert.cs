@@ -25,10 +25,14 @@ public class PanelGameSentenceAlert : PanelBase {
 
     }
 
+    Coroutine coroutineDisplayText;
+
     public void DisplayText(string text) {
-        // Each call starts its own timer and earlier ones are not stopped, so an older call can
-        // hide a newer sentence before its ten seconds end.
-        StartCoroutine(IEDisplayText(text));
+        // An earlier timer is stopped, so a newer sentence gets its own ten seconds.
+        if (coroutineDisplayText != null) {
+            StopCoroutine(coroutineDisplayText);
+        }
+        coroutineDisplayText = StartCoroutine(IEDisplayText(text));
     }
 
     IEnumerator IEDisplayText(string text) {

@@ -22,6 +22,8 @@ public class PanelLogin : PanelBase
 
     public GameObject goTitle;
 
+    Coroutine coroutineWaitingForLogin;
+
     void Start()
     {
         CanvasInterface.Instance.panelLogin = this;
@@ -138,7 +140,12 @@ public class PanelLogin : PanelBase
         Engine.Main.SendClass(new CTSLoginFromJWT {
             Jwt = jwt
         });
-        StartCoroutine(IEWaitingForLogin());
+        // The wait of an earlier refused attempt is stopped, so only one poll runs.
+        if (coroutineWaitingForLogin != null)
+        {
+            StopCoroutine(coroutineWaitingForLogin);
+        }
+        coroutineWaitingForLogin = StartCoroutine(IEWaitingForLogin());
         // Both coroutines run at once, so the button returns after five seconds even if the server
         // has not answered.
         StartCoroutine(AutoReactiveLoginButton());

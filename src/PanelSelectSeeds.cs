@@ -29,6 +29,13 @@ public class PanelSelectSeeds : PanelBase
 
 		Log.show("Refresh()");
 
+		// The stacks of the previous refresh are removed before the list is built again.
+		foreach (UIStackPlantSeed oldStack in stacks)
+		{
+			Destroy(oldStack.gameObject);
+		}
+		stacks.Clear();
+
 		// Only SEED_ECALUPTOS stacks are added. i counts only those stacks, so the layout has no
 		// gaps.
 		foreach (SkInventoryStack stack in Engine.GetAccount().StacksInventory)

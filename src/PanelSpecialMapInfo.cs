@@ -81,6 +81,8 @@ public class PanelSpecialMapInfo : PanelBase
 		{
 			goMainButtonAdaptableSize.SetActive(true);
 			goMainButtonAdaptableSize.GetComponentInChildren<Text>().text = Translate.Get("Release");
+			// The listener of an earlier countdown is removed so one click sends one request.
+			goMainButtonAdaptableSize.GetComponent<Button>().onClick.RemoveAllListeners();
 			goMainButtonAdaptableSize.GetComponent<Button>().onClick.AddListener(delegate {
 				CanvasInterface.Instance.FreeSomeone(username);
 				goMainButtonAdaptableSize.SetActive(false);

@@ -60,8 +60,9 @@ public class Platformer2DUserControlCustom : MonoBehaviour
 		{
 			
 			
-			m_Jump = IsUserWantJump();
-			// The jump happens only if its energy is paid; otherwise the request is dropped.
+			m_Jump = IsUserWantJump() && m_Character.IsGrounded;
+			// The jump happens only on the ground and if its energy is paid; otherwise the request
+			// is dropped.
 			if (m_Jump && Engine.Main.RemoveMyEnergyFullFlow(CommonSettings.AMOUNT_ENERGY_JUMP))
 			{
 				lastJumpTime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
@@ -70,9 +71,11 @@ public class Platformer2DUserControlCustom : MonoBehaviour
 			{
 				m_Jump = false;
 			}
+		}
 
-
-
+		// Throwing has its own interval and does not wait for the jump's.
+		if (!CanvasInterface.IsUserBusyWithInterfaceInputfield())
+		{
 			// A mouse release and the on-screen control are both limited by the interval check.
 			m_Attacking = ((Engine.Main.isCursorHitEnabled && Input.GetMouseButtonUp(0)) || CanvasInterface.Instance.IsUserWantThrowBall()) && IsIntervalThrowBallPassed();
 			if (m_Attacking && FeaturesManager.Instance.ThrowBallEnabled && Engine.Main.RemoveMyEnergyFullFlow(CommonSettings.AMOUNT_ENERGY_THROW_BALL))

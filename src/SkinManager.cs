@@ -142,9 +142,9 @@ public class SkinManager : MonoBehaviour
         for (int i = 0; i < countGroupes; i++)
         {
             // Reads only the first element of each group, assuming all members of a group share a
-            // colour.
+            // colour. A group id with no element keeps its place with white.
             var groupSkinElements = skinElements.ToList().Find(t => t.groupId == i);
-            colorsHex.Add(UtilsUnity.ToHex(groupSkinElements.GetCurrentSeeingColor()));
+            colorsHex.Add(UtilsUnity.ToHex(groupSkinElements ? groupSkinElements.GetCurrentSeeingColor() : Color.white));
         }
         return colorsHex;
     }
@@ -156,7 +156,7 @@ public class SkinManager : MonoBehaviour
         for (int i = 0; i < countGroupes; i++)
         {
             var groupSkinElements = skinElements.ToList().Find(t => t.groupId == i);
-            colorsHex.Add(groupSkinElements.GetCurrentSeeingColor());
+            colorsHex.Add(groupSkinElements ? groupSkinElements.GetCurrentSeeingColor() : Color.white);
         }
         return colorsHex;
     }

@@ -26,7 +26,9 @@ public class Translate
 		}
 		
 
-		returnString = string.Format(returnString,
+		// Only a text given parameters is formatted, so a parameter's own braces stay as they are.
+		if (dynamicParamString != null)
+			returnString = string.Format(returnString,
 			Get(dynamicParamString) ?? "{0}", Get(dynamicParamString2) ?? "{1}",
 			Get(dynamicParamString3) ?? "{2}",
 			Get(dynamicParamString4) ?? "{3}");

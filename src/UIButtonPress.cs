@@ -15,11 +15,12 @@ public class UIButtonPress : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
     }
 
     /// <summary>
-    /// Entering counts as pressed even with no button held, so hovering alone starts the repeat.
+    /// Entering counts as pressed only with the pointer held, as a finger sliding onto the button;
+    /// hovering alone does not start the repeat.
     /// </summary>
     public void OnPointerEnter(PointerEventData eventData)
     {
-        Pressed = true;
+        Pressed = Input.GetMouseButton(0);
         Debug.Log("OnPointerEnter");
     }
 

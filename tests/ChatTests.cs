@@ -60,6 +60,9 @@ public class ChatTests
         Type("/p " + other.Username + " hi");
         Got<STCSendPrivateMessage>(other, m => m.From == me && m.Message == "hi");
         Assert.Contains("To " + other.Username + ": hi", Chat());
+        // Without a recipient the line is no command and goes to the room.
+        Type("/p");
+        Got<STCSendRoomMessage>(other, m => m.Username == me && m.Message == "/p");
 
         other.Send(new CTSSendPrivateMessage { To = me, Message = "hello you" });
         Until(() => Chat().Contains("From " + other.Username + ": hello you"), "the incoming private line");

@@ -41,6 +41,14 @@ public class MoveTests
         CommonSettings.AMOUNT_ENERGY_GAIN_PER_LOOP = 0;
         try
         {
+            // Up held in the air up to the top of a jump costs no more energy.
+            Engine.GetAccount().Energy = 50;
+            Host.SetKey(KeyCode.UpArrow, true);
+            Until(() => Engine.GetAccount().Energy < 50, "the first jump's energy");
+            Until(() => Me.GetComponent<Rigidbody2D>().velocity.y < 0, "the top of the jump");
+            Host.SetKey(KeyCode.UpArrow, false);
+            Assert.Equal(49, Engine.GetAccount().Energy);
+
             // Under the platform: the jump goes up through it and lands on its top (y 2.5).
             Me.transform.position = new Vector3(-8.5f, 1, Me.transform.position.z);
             Until(() => StandsAt(1), "back on the floor");
@@ -66,9 +74,23 @@ public class MoveTests
             CommonSettings.AMOUNT_ENERGY_GAIN_PER_LOOP = gain;
         }
 
+        // The on-screen right button walks while the pointer is held on it, not while it only hovers.
+        var right = CanvasInterface.Instance.buttonMoveRight;
+        float x = Me.transform.position.x;
+        Host.PointerEnter(right);
+        Run(0.3f);
+        Host.PointerExit(right);
+        Assert.Equal(x, Me.transform.position.x);
+        Host.SetMouseButton(0, true);
+        Host.PointerEnter(right);
+        Run(0.3f);
+        Host.PointerExit(right);
+        Host.SetMouseButton(0, false);
+        Assert.True(Me.transform.position.x > x);
+
         // Typing in the chat field freezes the character.
         Host.Click(CanvasInterface.Instance.goInputMessage);
-        float x = Me.transform.position.x;
+        x = Me.transform.position.x;
         Hold(KeyCode.RightArrow, 0.5f);
         Assert.Equal(x, Me.transform.position.x);
     }

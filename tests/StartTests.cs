@@ -28,6 +28,11 @@ public class StartTests
         Assert.True(Logged("Localized texts loaded from localizedText_en.json"));
         // The server names the guest after the SID its handshake gave.
         Assert.Equal("Guest" + Engine.Main.GetSocketUID(), Engine.GetMyPlayername());
+
+        // A frame of a type this client lacks is skipped and the next ones are still read.
+        GameServer.SendRawToAll("STCNoSuchMessage|||{}");
+        GameServer.SendRawToAll("STCSendSystemMessage|||{\"Message\":\"still reading\"}");
+        Until(() => Chat().Contains("still reading"), "the frame after the unknown one");
     }
 
     [Fact]
